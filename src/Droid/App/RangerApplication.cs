@@ -1,0 +1,71 @@
+using Android.Runtime;
+
+using BririDex.Shared.Core.Diagnostics;
+using BririDex.Shared.Core.Environment;
+using BririDex.Shared.Core.Geolocation;
+using BririDex.Shared.Core.Geolocation.XamarinMobile;
+using BririDex.Shared.Core.IO;
+
+using BririDex.Shared.Droid.App;
+
+using System;
+
+using TinyIoC;
+
+namespace QuameFen.Shared.Droid.App
+{
+    /// <summary>
+    /// Registers the app-specific application info and adjusts the geolocation manager set up by
+    /// the base class.
+    /// </summary>
+    public class RangerApplication : BaseApplication
+    {
+        public RangerApplication(IntPtr handle, JniHandleOwnership ownerShip) : base(handle, ownerShip)
+        {
+            Console.WriteLine("[RangerApplication:RangerApplication]");
+        }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+
+            Logger.Trace("[RangerApplication:OnCreate]");
+        }
+
+        protected override void RegisterGeolocationManager()
+        {
+            // Call Base Implementation
+            base.RegisterGeolocationManager();
+
+            // Resolve errors are logged and swallowed, so application startup continues with the
+            // base settings.
+            try
+            {
+                // Change the Time between now and the future - helps prevent GPS Throttling of the Galaxy S4
+                var geolocationManager = TinyIoCContainer.Current.Resolve<IGeolocationManager>() as GeolocationManager;
+                // The as cast means any other IGeolocationManager implementation keeps its default
+                // interval.
+                if (geolocationManager != null)
+                {
+                    // Seconds
+                    geolocationManager.MinimumTimeForPositionChanged = TimeSpan.FromSeconds(8);
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.Trace("[RangerApplication:RegisterGeolocationManager] EXCEPTION E=" + e);
+            }
+        }
+
+        /// <summary>
+        /// Registers the Application Info
+        /// </summary>
+        protected override void RegisterApplicationInfo()
+        {
+            // Register the Platform Service
+            TinyIoCContainer.Current.Register<IPlatformApplicationInfo>(((c, p) => new QuameFen.Shared.Droid.Environment.RangerApplicationInfo(this)));
+
+            Logger.Trace("[RangerApplication:RegisterApplicationInfo] ApplicationInfo=" + new ApplicationInfo(null));
+        }
+    }
+}
