@@ -1,0 +1,27 @@
+using QuameFen.Shared.Core.Database;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Ranger.Tests
+{
+    /// <summary>
+    /// Gives each test a fresh database folder and the configuration a saved session would leave.
+    /// </summary>
+    public static class TestEnvironment
+    {
+        public static string NewDataFolder()
+        {
+            string sFolder = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sFolder);
+            Environment.SetEnvironmentVariable("RANGER_DATA_FOLDER", sFolder);
+            return sFolder;
+        }
+
+        public static async Task StoreSession(long lSessionID = 1001, long lCompanyID = 7)
+        {
+            ConfigurationDataModel oConfig = new ConfigurationDataModel();
+            await oConfig.Set("SessionID", lSessionID);
+            await oConfig.Set("CompanyID", lCompanyID);
+        }
+    }
+}
