@@ -1,0 +1,9 @@
+namespace BririDex.Shared.Core.Geolocation
+{
+    public enum UnitOfLength
+    {
+        Meters,
+        Kilometers,
+        Miles
+    }
+}
