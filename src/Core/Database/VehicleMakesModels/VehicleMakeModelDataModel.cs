@@ -21,7 +21,7 @@ namespace QuameFen.Shared.Core.Database.VehicleMakesModels
 		protected async override Task<CreateTablesResult> CreateTables (SQLiteAsyncConnection oConn)
 		{
 			Logger.Trace ("[VehicleMakeModelDataModel:CreateTables]");
-			return await oConn.CreateTableAsync<VehicleMakeModel> ();
+			return await oConn.CreateTablesAsync (CreateFlags.None, typeof(VehicleMakeModel));
 		}
 
 		/// <summary>

@@ -19,7 +19,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Patrols
         {
             Logger.Trace("[PatrolDataModel:CreateTables]");
 
-            CreateTablesResult oResult = await oConn.CreateTableAsync<Patrol>();
+            CreateTablesResult oResult = await oConn.CreateTablesAsync(CreateFlags.None, typeof(Patrol));
 
             return oResult;
         }
