@@ -203,14 +203,20 @@ namespace QuameFen.Shared.Core.Database.Common
 
         #region Updates and Deletes
         /// <summary>
-        /// Applies the update to every matching row; false when no row matched.
+        /// Applies the update to every matching row; false when no row matched. The rows are read,
+        /// changed and written in one transaction under the connection's lock, so two updates of
+        /// the same row from different tasks cannot undo each other.
         /// </summary>
         protected async Task<bool> Update<T>(Expression<Func<T, bool>> oMatch, Action<T> fnUpdate) where T : BaseTable, new()
         {
-            SQLiteAsyncConnection oConn = await GetInitializedConnection();
-            List<T> oRows = await oConn.Table<T>().Where(oMatch).ToListAsync();
-            oRows.ForEach(fnUpdate);
-            return oRows.Count > 0 && await oConn.UpdateAllAsync(oRows) > 0;
+            int iUpdated = 0;
+            await (await GetInitializedConnection()).RunInTransactionAsync(oConn =>
+            {
+                List<T> oRows = oConn.Table<T>().Where(oMatch).ToList();
+                oRows.ForEach(fnUpdate);
+                iUpdated = (oRows.Count > 0) ? oConn.UpdateAll(oRows, false) : 0;
+            });
+            return iUpdated > 0;
         }
 
         /// <summary>
