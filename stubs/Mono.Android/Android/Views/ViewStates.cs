@@ -1,0 +1,13 @@
+// Stand-in for Android.Views.ViewStates (Mono.Android).
+namespace Android.Views
+{
+    /// <summary>
+    /// Whether a view shows.
+    /// </summary>
+    public enum ViewStates
+    {
+        Visible = 0,
+        Invisible = 4,
+        Gone = 8
+    }
+}
