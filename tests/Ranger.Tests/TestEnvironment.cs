@@ -1,4 +1,5 @@
 using QuameFen.Shared.Core.Database;
+using QuameFen.Shared.Core.Messenger;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -11,6 +12,8 @@ namespace Ranger.Tests
     {
         public static string NewDataFolder()
         {
+            // Ends the previous test's session, so its background models stop.
+            new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync().Wait();
             string sFolder = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             Environment.SetEnvironmentVariable("RANGER_DATA_FOLDER", sFolder);

@@ -8,6 +8,8 @@ using BririDex.Shared.Core.IO;
 
 using BririDex.Shared.Droid.App;
 
+using QuameFen.Shared.Core.Models.Outbox;
+
 using System;
 
 using TinyIoC;
@@ -30,6 +32,9 @@ namespace QuameFen.Shared.Droid.App
             base.OnCreate();
 
             Logger.Trace("[RangerApplication:OnCreate]");
+
+            // One instance each, started by the session's Login
+            TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
         }
 
         protected override void RegisterGeolocationManager()
