@@ -1,7 +1,7 @@
 // Stand-in for the back office's private-property LotService lists: the properties and lots a
 // session may patrol (those of its company, from the "properties" and "propertyLots" collections
 // of seed/privateproperty.json), and per lot the number of its violations (the "violations"
-// collection) in the WAITING and in the OPPORTUNITY status.
+// collection) in the WAITING and in the OPPORTUN (opportunity) status.
 using Newtonsoft.Json.Linq;
 
 namespace Ranger.Server
@@ -29,7 +29,7 @@ namespace Ranger.Server
         }
 
         /// <summary>
-        /// For each of the session's lots, its violations (not deleted) in WAITING and in OPPORTUNITY.
+        /// For each of the session's lots, its violations (not deleted) in WAITING and in OPPORTUN.
         /// </summary>
         private static JObject ListLotCounts(ServiceCall oCall)
         {
@@ -42,7 +42,7 @@ namespace Ranger.Server
                 {
                     ["companyLotID"] = lCompanyLotID,
                     ["waitingViolations"] = oViolations.Count(v => (long)v["companyLotID"] == lCompanyLotID && (string)v["status"] == "WAITING"),
-                    ["opportunityViolations"] = oViolations.Count(v => (long)v["companyLotID"] == lCompanyLotID && (string)v["status"] == "OPPORTUNITY"),
+                    ["opportunityViolations"] = oViolations.Count(v => (long)v["companyLotID"] == lCompanyLotID && (string)v["status"] == "OPPORTUN"),
                 });
             }
             return new JObject() { ["LotsWithWaitingCounts"] = oCounts };
