@@ -8,6 +8,7 @@ using BririDex.Shared.Core.IO;
 
 using BririDex.Shared.Droid.App;
 
+using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
 
 using System;
@@ -35,6 +36,7 @@ namespace QuameFen.Shared.Droid.App
 
             // One instance each, started by the session's Login
             TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+            TinyIoCContainer.Current.Register(new GeolocationBackgroundModel());
         }
 
         protected override void RegisterGeolocationManager()

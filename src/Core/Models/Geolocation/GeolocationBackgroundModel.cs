@@ -429,13 +429,22 @@ namespace QuameFen.Shared.Core.Models.Geolocation
          Logger.Trace("[GeolocationBackgroundModel:ResetPeriodicTimer]");
          if (PeriodicTimer != null)
          {
-            StopPeriodicTimer();
-            // The interval is changed while the timer is stopped, and restarting it begins a full
+            bool
+               bWasRunning = StopPeriodicTimer();
+            // The interval is changed while the timer is stopped (a zero threshold, which the
+            // timer refuses as an interval, leaves it as it was), and restarting it begins a full
             // new period.
-            PeriodicTimer.Interval = TimeThreshold.TotalMilliseconds;
-            // If TimeThreshold is zero the timer stays stopped here, so this is how time-based
-            // posting is disabled.
-            StartPeriodicTimer();
+            if (TimeThreshold.TotalSeconds > 0)
+            {
+               PeriodicTimer.Interval = TimeThreshold.TotalMilliseconds;
+            }
+            // Only a running timer is restarted, so a push after StopGeolocation does not start
+            // periodic posting again. If TimeThreshold is zero the timer stays stopped here, so
+            // this is how time-based posting is disabled.
+            if (bWasRunning)
+            {
+               StartPeriodicTimer();
+            }
             bSuccess = true;
          } //end if
 
