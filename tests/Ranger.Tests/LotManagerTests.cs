@@ -1,5 +1,8 @@
 using Newtonsoft.Json.Linq;
 using QuameFen.Shared.Core.Database;
+using QuameFen.Shared.Core.Database.VehicleMakesModels;
+using QuameFen.Shared.Core.Models.LotManager;
+using QuameFen.Shared.Core.WebServices.LotManager.ListVehicleMakesAndModels;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.LotManager.Vehicle.AddNote;
 using QuameFen.Shared.Core.Models.LotManager.Vehicle.Condition;
@@ -157,6 +160,20 @@ namespace Ranger.Tests
             Assert.Equal((false, "Storage job 4242 not found"), (oUnknownJob.Success, oUnknownJob.ErrorMessage));
             Assert.Equal((false, "Note text is required"), (oEmptyNote.Success, oEmptyNote.ErrorMessage));
             Assert.Equal((false, "Communication Failure", null), (oStopped.Success, oStopped.ErrorMessage, oStopped.Result));
+        }
+
+        [Fact]
+        public async Task MakesAndModels_ComeFromTheLocalTableWithForcedEntriesSorted()
+        {
+            TestEnvironment.NewDataFolder();
+            await new VehicleMakeModelDataModel().Populate(new List<MakeAndModelDataObject>() { new MakeAndModelDataObject() { Make = "Toyota", Model = "Camry" }, new MakeAndModelDataObject() { Make = "Honda", Model = "Civic" }, new MakeAndModelDataObject() { Make = "Toyota", Model = "Tacoma" } });
+            VehicleMakeModelModel oModel = new VehicleMakeModelModel();
+
+            Assert.Equal(new[] { "Honda", "Toyota" }, await oModel.GetMakes());
+            Assert.Equal(new[] { "Any", "Dodge", "Honda", "Toyota" }, await oModel.GetMakes(new List<string>() { "Any" }, "Dodge"));
+            Assert.Equal(new[] { "Honda", "Toyota" }, await oModel.GetMakes(null, " toyota "));
+            Assert.Equal(new[] { "Camry", "Corolla", "Tacoma" }, await oModel.GetModels("Toyota", null, "Corolla"));
+            Assert.Empty(await oModel.GetModels(null));
         }
     }
 }
