@@ -1,10 +1,17 @@
 using Android.App;
+using Android.Widget;
+using BririDex.Shared.Core.UI.Alert;
 using QuameFen.Shared.Core.Database;
+using QuameFen.Shared.Core.Database.Common.AppEvents;
+using QuameFen.Shared.Core.Models.AppEvents;
+using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
+using QuameFen.Shared.Droid.Barcode;
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using TinyIoC;
 
 namespace Ranger.Examples
 {
@@ -12,10 +19,14 @@ namespace Ranger.Examples
     /// Runs the app as Android would: creates the application, starts the launcher activity (or the
     /// one named), prints the screen, performs the commands given, waits for the activity to finish
     /// and prints the screen again.
-    /// Arguments: [--session ID] [--set Key=Value]... [--wait SECONDS] [ACTIVITY CLASS] [COMMAND]...
-    /// Commands: row:N, menu:ID_NAME, button:TEXT, back, result:ok|canceled, sleep:SECONDS, dump.
+    /// Arguments: [--session ID] [--set Key=Value]... [--event Subject=Description]... [--alert Title=Message]...
+    /// [--wait SECONDS] [ACTIVITY CLASS] [COMMAND]...
+    /// Commands: row:N, menu:ID_NAME, button:TEXT, back, result:ok|canceled, sleep:SECONDS, scan, dump.
     /// --session stores the session in the configuration as the sign-in screen would (SessionID);
     /// --set stores any other configuration value (CompanyID, UserName, DriverNumber, ...).
+    /// --event logs an app event as the app's models do; --alert raises a logged alert through the
+    /// app's alert manager once the app has started. scan runs the barcode scanner on the screen's
+    /// activity and shows what it read as a notice.
     /// </summary>
     public static class Program
     {
@@ -25,6 +36,7 @@ namespace Ranger.Examples
             Type oActivityType = null;
             int iWaitSeconds = 10;
             List<string> oCommands = new List<string>();
+            List<string[]> oAlerts = new List<string[]>();
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--session")
@@ -36,11 +48,20 @@ namespace Ranger.Examples
                     string[] sPair = args[++i].Split('=', 2);
                     await (long.TryParse(sPair[1], out long lValue) ? oConfig.Set(sPair[0], lValue) : oConfig.Set(sPair[0], sPair[1]));
                 }
+                else if (args[i] == "--event")
+                {
+                    string[] sPair = args[++i].Split('=', 2);
+                    await new AppEventModel().Add(sPair[0], sPair[1], AppEventCategoryType.General, AppEventPriorityType.Verbose);
+                }
+                else if (args[i] == "--alert")
+                {
+                    oAlerts.Add(args[++i].Split('=', 2));
+                }
                 else if (args[i] == "--wait")
                 {
                     iWaitSeconds = int.Parse(args[++i]);
                 }
-                else if (args[i].Contains(':') || args[i] == "back" || args[i] == "dump")
+                else if (args[i].Contains(':') || args[i] == "back" || args[i] == "dump" || args[i] == "scan")
                 {
                     oCommands.Add(args[i]);
                 }
@@ -51,6 +72,10 @@ namespace Ranger.Examples
             }
 
             using AndroidHost oHost = AndroidHost.Start();
+            foreach (string[] sAlert in oAlerts)
+            {
+                TinyIoCContainer.Current.Resolve<IAlertManager<RangerAlertType>>().Notify(sAlert[0], sAlert[1], RangerAlertType.TimedAndLogged, AlertPriority.Normal);
+            }
             Activity oActivity = oHost.StartActivity(oActivityType);
             Console.Write(oHost.DumpScreen());
             foreach (string sCommand in oCommands)
@@ -65,6 +90,7 @@ namespace Ranger.Examples
                     case "back": oHost.Back(); break;
                     case "result": oHost.DeliverResult(sParts[1] == "ok" ? Result.Ok : Result.Canceled); break;
                     case "sleep": Thread.Sleep(TimeSpan.FromSeconds(double.Parse(sParts[1]))); break;
+                    case "scan": Scan(oHost); break;
                     default: Console.Write(oHost.DumpScreen()); break;
                 }
             }
@@ -72,6 +98,21 @@ namespace Ranger.Examples
             Console.WriteLine(bFinished ? "activity finished" : "activity still running after " + iWaitSeconds + " s");
             Console.Write(oHost.DumpScreen());
             return 0;
+        }
+
+        /// <summary>
+        /// Scans with the app's CameraBarcodeScanner; its callback shows the text read as a notice.
+        /// </summary>
+        private static void Scan(AndroidHost oHost)
+        {
+            Activity oActivity = oHost.TopActivity;
+            using ManualResetEventSlim oDone = new ManualResetEventSlim();
+            new CameraBarcodeScanner().ScanBarcodeAsync(oActivity, sBarcode =>
+            {
+                Toast.MakeText(oActivity, "Barcode: " + (sBarcode ?? "(none)"), ToastLength.Long).Show();
+                oDone.Set();
+            });
+            oDone.Wait(TimeSpan.FromSeconds(30));
         }
     }
 }

@@ -5,10 +5,13 @@ using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Geolocation.XamarinMobile;
 using BririDex.Shared.Core.IO;
+using BririDex.Shared.Core.UI.Alert;
 
 using BririDex.Shared.Droid.App;
 
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Core.UI.Alert;
+using QuameFen.Shared.Droid.UI.Alert;
 
 using System;
 
@@ -35,6 +38,9 @@ namespace QuameFen.Shared.Droid.App
 
             // One instance each, started by the session's Login
             TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+
+            // The one alert manager: shows notices and keeps the logged kinds for the alerts screen
+            TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(new RangerAlertManager());
         }
 
         protected override void RegisterGeolocationManager()

@@ -7,7 +7,7 @@ namespace QuameFen.Shared.Core.UI.Alert
     {
         /// <summary>Shown only.</summary>
         None,
-        /// <summary>Shown, then the app returns to the home screen.</summary>
+        /// <summary>Shown and kept as an AppAlert, then the app returns to the home screen.</summary>
         Home,
         /// <summary>Shown for a while.</summary>
         Timed,

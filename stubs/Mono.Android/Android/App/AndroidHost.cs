@@ -430,7 +430,7 @@ namespace Android.App
             oError?.Throw();
         }
 
-        private void Post(Action fnAction)
+        internal void Post(Action fnAction)
         {
             try
             {
