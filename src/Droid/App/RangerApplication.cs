@@ -8,7 +8,10 @@ using BririDex.Shared.Core.IO;
 
 using BririDex.Shared.Droid.App;
 
+using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Droid.FileSystem;
 
 using System;
 
@@ -35,6 +38,8 @@ namespace QuameFen.Shared.Droid.App
 
             // One instance each, started by the session's Login
             TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+            TinyIoCContainer.Current.Register<ILocalFileSystem>(new AndroidLocalFileSystem());
+            TinyIoCContainer.Current.Register(new DropboxBackgroundModel());
         }
 
         protected override void RegisterGeolocationManager()

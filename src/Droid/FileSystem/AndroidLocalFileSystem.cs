@@ -129,7 +129,7 @@ namespace QuameFen.Shared.Droid.FileSystem
                 // FormatException, which is caught below.
                 m_oFile = new File(mediaStorageDir, string.Format(sFileName, Guid.NewGuid()));
                 // IsFileSet depends on this path. It stays empty if anything above throws.
-                m_sFilePath = mediaStorageDir + File.Separator + sFileName + ".jpg";
+                m_sFilePath = m_oFile.AbsolutePath;
                 Logger.Trace("[AndroidLocalFileSystem:CreateImageFile] Absolute File = " + m_oFile.AbsoluteFile);
                 Logger.Trace("[AndroidLocalFileSystem:CreateImageFile] m_sFilePath = " + m_sFilePath);
             }

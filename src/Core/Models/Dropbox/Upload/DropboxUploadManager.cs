@@ -131,8 +131,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
                 // Process List
                 foreach (var oFile in oFileList)
                 {
-                    // A fresh model is resolved for each file, and its FilePath is set before the
-                    // state machine uses it.
+                    // The app's one model is resolved; its FilePath, kept per flow, is set before
+                    // this file's state machine starts, which keeps it.
                     var oDropboxModel = TinyIoCContainer.Current.Resolve<DropboxBackgroundModel>();
                     oDropboxModel.FilePath = oFile.FullName;
 
