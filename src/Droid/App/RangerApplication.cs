@@ -9,9 +9,12 @@ using BririDex.Shared.Core.UI.Alert;
 
 using BririDex.Shared.Droid.App;
 
+using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.UI.Alert;
+using QuameFen.Shared.Droid.FileSystem;
 
 using System;
 
@@ -41,6 +44,8 @@ namespace QuameFen.Shared.Droid.App
 
             // The one alert manager: shows notices and keeps the logged kinds for the alerts screen
             TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(new RangerAlertManager());
+            TinyIoCContainer.Current.Register<ILocalFileSystem>(new AndroidLocalFileSystem());
+            TinyIoCContainer.Current.Register(new DropboxBackgroundModel());
         }
 
         protected override void RegisterGeolocationManager()
