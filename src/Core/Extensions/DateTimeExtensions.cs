@@ -21,5 +21,13 @@ namespace QuameFen.Shared.Core.Extensions
         {
             return dtValue.ToString(OTA_DATE_FORMAT, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The date in the device's local time (see DateTime.ToLocalTime); null stays null.
+        /// </summary>
+        public static DateTime? ToNullableLocalTime(this DateTime? dtValue)
+        {
+            return dtValue?.ToLocalTime();
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace QuameFen.Shared.Core.Messenger
+{
+    public enum ViolationEvent
+    {
+        Selected
+    }
+}

@@ -1,0 +1,11 @@
+using QuameFen.Shared.Core.WebServices.Common;
+
+namespace QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.SaveStatus
+{
+    /// <summary>
+    /// SaveStatus answer: only the error information.
+    /// </summary>
+    public class SaveStatusResponsePayload : BaseResponsePayload
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using QuameFen.Shared.Core.WebServices.Common;
+
+namespace QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.SaveStatus
+{
+    /// <summary>
+    /// SaveStatus web service, posted to PrivateProperty/ViolationService/SaveStatus.
+    /// </summary>
+    public class SaveStatusService : BaseService<SaveStatusRequest>
+    {
+        public SaveStatusService(SaveStatusRequest oRequest) : base(oRequest)
+        {
+        }
+    }
+}
