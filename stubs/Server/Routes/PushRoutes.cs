@@ -93,13 +93,7 @@ namespace Ranger.Server.Routes
                 {
                     oViolation[oField.Name] = oField.Value.DeepClone();
                 }
-                // Concerned: the session that recorded it and the sessions of its company.
-                long? lCompanyID = (long?)oViolation["companyID"];
-                List<long> oSessionIDs = oCall.Store.Collection("sessions").OfType<JObject>()
-                    .Where(s => (long)s["CompanyID"] == lCompanyID || (long)s["SessionID"] == (long?)oViolation["sessionID"])
-                    .Select(s => (long)s["SessionID"]).ToList();
-                oSessionIDs.ForEach(l => oHub.Send(l, "PrivatePropertyViolationUpdated", lViolationID.ToString()));
-                return new JObject() { ["Sessions"] = new JArray(oSessionIDs) };
+                return new JObject() { ["Sessions"] = new JArray(ViolationRoutes.PushViolationUpdated(oCall.Store, oViolation)) };
             });
         }
 
