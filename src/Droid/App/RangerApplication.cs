@@ -9,6 +9,7 @@ using BririDex.Shared.Core.IO;
 using BririDex.Shared.Droid.App;
 
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 
 using System;
 
@@ -34,7 +35,9 @@ namespace QuameFen.Shared.Droid.App
             Logger.Trace("[RangerApplication:OnCreate]");
 
             // One instance each, started by the session's Login
-            TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+            OutboxBackgroundModel oOutbox = new OutboxBackgroundModel();
+            oOutbox.RegisterSender("QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages", () => new PatrolModel());
+            TinyIoCContainer.Current.Register(oOutbox);
         }
 
         protected override void RegisterGeolocationManager()
