@@ -202,9 +202,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
                 string sPath = new DropNetLoader(oInitializer).FolderPath + "/" + sFileName;
                 long lViolationID = long.Parse(oInitializer.ViolationID);
                 long lSessionID = oInitializer.SessionID;
-                // ViolationModel joins the build with issue 7's violation part; this line awaits
-                // bSuccess = await new QuameFen.Shared.Core.Models.PrivateProperty.Violations.ViolationModel().SaveDocumentReference(sSource, sPath, lViolationID, lSessionID, sDescription, sLabel);
-                Logger.Trace("[DropboxBackgroundModel:Execute] NOT RECORDED (no ViolationModel yet) sPath=" + sPath);
+                bSuccess = await new QuameFen.Shared.Core.Models.PrivateProperty.Violations.ViolationModel().SaveDocumentReference(sSource, sPath, lViolationID, lSessionID, sDescription, sLabel);
             }
             else if (oInitializer != null)
             {
