@@ -5,11 +5,20 @@ using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Geolocation.XamarinMobile;
 using BririDex.Shared.Core.IO;
+using BririDex.Shared.Core.UI.Alert;
 
 using BririDex.Shared.Droid.App;
 
+using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Core.Models.Push;
+using QuameFen.Shared.Core.UI.Alert;
+using QuameFen.Shared.Droid.UI.Alert;
+using QuameFen.Shared.Droid.FileSystem;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
 
 using System;
 
@@ -34,9 +43,18 @@ namespace QuameFen.Shared.Droid.App
 
             Logger.Trace("[RangerApplication:OnCreate]");
 
-            // One instance each, started by the session's Login
-            TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+            // One instance each; the background models start on the session's Login
+            OutboxBackgroundModel oOutbox = new OutboxBackgroundModel();
+            oOutbox.RegisterSender("QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages", () => new ViolationModel());
+            oOutbox.RegisterSender("QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages", () => new PatrolModel());
+            TinyIoCContainer.Current.Register(oOutbox);
+            TinyIoCContainer.Current.Register<ILocalFileSystem>(new AndroidLocalFileSystem());
+            TinyIoCContainer.Current.Register(new DropboxBackgroundModel());
+            TinyIoCContainer.Current.Register(new PushBackgroundModel());
             TinyIoCContainer.Current.Register(new GeolocationBackgroundModel());
+
+            // The one alert manager: shows notices and keeps the logged kinds for the alerts screen
+            TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(new RangerAlertManager());
         }
 
         protected override void RegisterGeolocationManager()
