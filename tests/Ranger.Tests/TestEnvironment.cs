@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Reflection;
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Messenger;
 
@@ -14,6 +16,12 @@ namespace Ranger.Tests
         {
             // Ends the previous test's session, so its background models stop.
             new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync().Wait();
+            // and drops its subscribers: each test's app start subscribes its own background models.
+            IList oSubscriptions = (IList)typeof(BririDex.Shared.Core.Messenger.BaseMessage).GetField("s_oSubscriptions", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (oSubscriptions)
+            {
+                oSubscriptions.Clear();
+            }
             string sFolder = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             Environment.SetEnvironmentVariable("RANGER_DATA_FOLDER", sFolder);

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
 namespace QuameFen.Shared.Core.Database.Common
@@ -27,7 +28,8 @@ namespace QuameFen.Shared.Core.Database.Common
         private static readonly object s_oConnectionLock = new object();
         private static SQLiteAsyncConnection s_oConnection;
         private static string s_sConnectionPath;
-        private static readonly ConcurrentDictionary<Type, bool> s_oInitialized = new ConcurrentDictionary<Type, bool>();
+        // The tables created, per connection, so a model that finishes on an old connection marks nothing on the new one.
+        private static readonly ConditionalWeakTable<SQLiteAsyncConnection, ConcurrentDictionary<Type, bool>> s_oInitialized = new ConditionalWeakTable<SQLiteAsyncConnection, ConcurrentDictionary<Type, bool>>();
         #endregion
 
         #region Abstract Members
@@ -56,7 +58,6 @@ namespace QuameFen.Shared.Core.Database.Common
                     Directory.CreateDirectory(sFolder);
                     s_oConnection = new SQLiteAsyncConnection(sPath);
                     s_sConnectionPath = sPath;
-                    s_oInitialized.Clear();
                 }
                 return s_oConnection;
             }
@@ -67,10 +68,11 @@ namespace QuameFen.Shared.Core.Database.Common
         /// </summary>
         protected async Task<bool> Initialize(SQLiteAsyncConnection oConn)
         {
-            if (!s_oInitialized.ContainsKey(GetType()))
+            ConcurrentDictionary<Type, bool> oTables = s_oInitialized.GetOrCreateValue(oConn);
+            if (!oTables.ContainsKey(GetType()))
             {
                 await CreateTables(oConn);
-                s_oInitialized[GetType()] = true;
+                oTables[GetType()] = true;
             }
             return true;
         }
@@ -85,7 +87,7 @@ namespace QuameFen.Shared.Core.Database.Common
             {
                 SQLiteAsyncConnection oConn = GetConnection();
                 await DropTables(oConn);
-                s_oInitialized.TryRemove(GetType(), out bool bIgnored);
+                s_oInitialized.GetOrCreateValue(oConn).TryRemove(GetType(), out bool bIgnored);
                 return true;
             }
             catch (Exception e)
