@@ -111,33 +111,35 @@ namespace Ranger.Tests
         [Fact]
         public async Task GeofenceMonitor_AlertGeofenceAtTheLot_EntersOnFirstFixInside_ExitsOnLeaving_ThenIsDropped()
         {
-            AlertRecorder oAlerts = new AlertRecorder();
-            TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(oAlerts);
-            try
-            {
-                // The plain monitor checks at most once per 30 s: the second fix (outside) is dropped.
-                GeofenceMonitor oThrottled = new GeofenceMonitor();
-                Assert.True(await oThrottled.Set(new AlertGeofence(Fix(LOT))));
-                await oThrottled.CheckGeofences(Fix(LOT));
-                await oThrottled.CheckGeofences(Fix(32.778900));
-                Assert.Equal(new[] { "ENTERED -->> ALERT GEOFENCE" }, oAlerts.Alerts);
-                oAlerts.Alerts.Clear();
+            TestEnvironment.NewDataFolder();
+            using AndroidHost oHost = AndroidHost.Start();
 
-                // TestMode's first fix sets a 30 m AlertGeofence around itself (the lot); then the drive.
-                UnthrottledMonitor oMonitor = new UnthrottledMonitor();
-                await oMonitor.TestMode(Fix(LOT));
-                foreach (double dLatitude in new[] { 32.776400, 32.776800, LOT, 91.0, 32.777000, 32.777400, 32.777900, 32.776900 })
-                {
-                    await oMonitor.CheckGeofences(Fix(dLatitude));
-                }
+            // The plain monitor checks at most once per 30 s: the second fix (outside) is dropped.
+            GeofenceMonitor oThrottled = new GeofenceMonitor();
+            Assert.True(await oThrottled.Set(new AlertGeofence(Fix(LOT))));
+            await oThrottled.CheckGeofences(Fix(LOT));
+            await oThrottled.CheckGeofences(Fix(32.778900));
+            Assert.True(oHost.WaitFor(() => Notices(oHost).Length == 1, TimeSpan.FromSeconds(5)));
 
-                // 91° cannot be placed (Error): nothing. After the exit the fence is complete and dropped.
-                Assert.Equal(new[] { "OUTSIDE -- ALERT GEOFENCE", "ENTERED -->> ALERT GEOFENCE", "INSIDE -- ALERT GEOFENCE", "INSIDE -- ALERT GEOFENCE", "EXITED <<-- ALERT GEOFENCE", "COMPLETED ALERT GEOFENCE" }, oAlerts.Alerts);
-            }
-            finally
+            // TestMode's first fix sets a 30 m AlertGeofence around itself (the lot); then the drive.
+            UnthrottledMonitor oMonitor = new UnthrottledMonitor();
+            await oMonitor.TestMode(Fix(LOT));
+            foreach (double dLatitude in new[] { 32.776400, 32.776800, LOT, 91.0, 32.777000, 32.777400, 32.777900, 32.776900 })
             {
-                TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>((c, p) => null);
+                await oMonitor.CheckGeofences(Fix(dLatitude));
             }
+
+            // 91° cannot be placed (Error): nothing. After the exit the fence is complete and dropped.
+            Assert.True(oHost.WaitFor(() => Notices(oHost).Length == 7, TimeSpan.FromSeconds(5)));
+            Assert.Equal(new[] { "ENTERED -->>", "OUTSIDE --", "ENTERED -->>", "INSIDE --", "INSIDE --", "EXITED <<--", "COMPLETED" }, Notices(oHost));
+        }
+
+        /// <summary>
+        /// The alert geofence notices the app's alert manager has shown, in order.
+        /// </summary>
+        private static string[] Notices(AndroidHost oHost)
+        {
+            return Regex.Matches(oHost.DumpScreen(), @"(OUTSIDE --|ENTERED -->>|INSIDE --|EXITED <<--|COMPLETED) ALERT GEOFENCE").Select(m => m.Groups[1].Value).ToArray();
         }
 
         private static GeolocationPosition Fix(double dLatitude)
@@ -184,16 +186,6 @@ namespace Ranger.Tests
             public UnthrottledMonitor()
             {
                 MinimumInterval = TimeSpan.Zero;
-            }
-        }
-
-        private class AlertRecorder : IAlertManager<RangerAlertType>
-        {
-            public List<string> Alerts { get; } = new List<string>();
-
-            public void Notify(string sTitle, string sMessage, RangerAlertType eType, AlertPriority ePriority, bool bPostToAllListeners = false)
-            {
-                Alerts.Add(sMessage.Split('\n')[0]);
             }
         }
     }

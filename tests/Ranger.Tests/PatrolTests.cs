@@ -1,4 +1,5 @@
 using Android.App;
+using BririDex.Shared.Core.Geolocation.XamarinMobile;
 using BririDex.Shared.Core.Database.Outbox;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -52,6 +53,30 @@ namespace Ranger.Tests
 
             await WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@ARRIVED");
             Assert.InRange((DateTime)Job(oServer, 801)["StatusTime"], dtBefore, DateTime.UtcNow);
+        }
+
+        [Fact]
+        public async Task PatrolGeofence_MovesItsPatrolToArrivedOnEntryAndDepartedOnLeaving()
+        {
+            await using BackOffice oServer = await StartLoggedIn();
+            using AndroidHost oHost = AndroidHost.Start();
+            await Login();
+            PatrolModel oModel = new PatrolModel();
+            Assert.True(await oModel.SendMessage(Message(new PatrolAssignedOutboxMessage() { ID = 801 })));
+            PatrolGeofence oFence = new PatrolGeofence(await oModel.GetPatrol(801));
+
+            await oFence.CheckPosition(At(32.790000));
+            Assert.Equal("ASSIGNED", (await oModel.GetPatrol(801)).Status);
+            await oFence.CheckPosition(At(32.781500));
+            Assert.Equal("@ARRIVED", (await oModel.GetPatrol(801)).Status);
+            await oFence.CheckPosition(At(32.790000));
+            Assert.Equal("@DEPARTED", (await oModel.GetPatrol(801)).Status);
+            await WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@DEPARTED");
+        }
+
+        private static GeolocationPosition At(double dLatitude)
+        {
+            return new GeolocationPosition() { Latitude = dLatitude, Longitude = -96.800100, Timestamp = DateTimeOffset.Now };
         }
 
         [Fact]

@@ -11,6 +11,7 @@ using Newtonsoft.Json;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Extensions;
 using QuameFen.Shared.Core.Models.Common;
+using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages;
 using QuameFen.Shared.Core.WebServices.Common;
@@ -213,7 +214,14 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
                     Logger.Trace("[PatrolModel:OutboxPatrolAssignedOrUpdated:Success] oResponsePayload=" + StringUtilities.ForceString(oResponsePayload));
                     PatrolDataModel oPatrolDataModel = TinyIoCContainer.Current.Resolve<PatrolDataModel>();
                     if (oResponsePayload.PatrolJob != null && oPatrolDataModel != null)
-                        oExecuteResult.Success = await oPatrolDataModel.InsertPatrol(PatrolConverter(oResponsePayload.PatrolJob));
+                    {
+                        Patrol oPatrol = PatrolConverter(oResponsePayload.PatrolJob);
+                        oExecuteResult.Success = await oPatrolDataModel.InsertPatrol(oPatrol);
+                        // The patrol's geofence moves it to @ARRIVED and @DEPARTED as the driver comes and goes
+                        GeolocationBackgroundModel oGeolocationModel = TinyIoCContainer.Current.Resolve<GeolocationBackgroundModel>();
+                        if (oExecuteResult.Success && oGeolocationModel != null)
+                            await oGeolocationModel.SetGeofence(new PatrolGeofence(oPatrol));
+                    }
                 });
                 oMetaData = oResult.TransactionMetaData;
                 bSuccess = oResult.Success;
