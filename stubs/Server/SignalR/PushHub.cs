@@ -30,7 +30,8 @@ namespace Ranger.Server.SignalR
 
         /// <summary>
         /// Pushes {"MessageType": sMessageType, "MessageParameters": [...]} to every connection of
-        /// the session; the number of connections reached.
+        /// the session (a numeric type as a number, as the back office's Json.NET writes an enum);
+        /// the number of connections reached.
         /// </summary>
         public int Send(long lSessionID, string sMessageType, params string[] asParameters)
         {
@@ -38,7 +39,7 @@ namespace Ranger.Server.SignalR
             {
                 ["H"] = HUB_NAME,
                 ["M"] = CLIENT_METHOD_NAME,
-                ["A"] = new JArray(new JObject() { ["MessageType"] = sMessageType, ["MessageParameters"] = new JArray(asParameters) })
+                ["A"] = new JArray(new JObject() { ["MessageType"] = long.TryParse(sMessageType, out long lType) ? (JToken)lType : sMessageType, ["MessageParameters"] = new JArray(asParameters) })
             };
             List<PushConnection> oTargets;
             lock (m_oConnections)
