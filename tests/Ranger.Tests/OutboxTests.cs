@@ -1,16 +1,16 @@
-using BririDex.Shared.Core.Database.Outbox;
-using Newtonsoft.Json;
+using Android.App;
 using Newtonsoft.Json.Linq;
 using QuameFen.Shared.Core.Database.Common.AppEvents;
 using QuameFen.Shared.Core.Database.Outbox;
 using QuameFen.Shared.Core.Messenger;
 using QuameFen.Shared.Core.Models.AppAlerts;
 using QuameFen.Shared.Core.Models.AppEvents;
-using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
 using QuameFen.Shared.Core.Models.Session;
-using Ranger.Tests.Outbox.Logged;
 using Ranger.Tests.Outbox.Unrouted;
+using TinyIoC;
 
 namespace Ranger.Tests
 {
@@ -65,27 +65,35 @@ namespace Ranger.Tests
         }
 
         [Fact]
-        public async Task Outbox_SendsMessagesQueuedWhileTheServerIsDown_InOrder_OnceItIsUp()
+        public async Task Outbox_KeepsMessagesQueuedWhileTheServerIsDown_AndSendsThemInOrderOnceItIsUp()
         {
             TestEnvironment.NewDataFolder();
             await TestEnvironment.StoreSession();
+            using AndroidHost oHost = AndroidHost.Start();
+            ViolationModel oModel;
+            await using (BackOffice oFirst = await BackOffice.Start())
+            {
+                oModel = await LoadLot();
+            }
             Environment.SetEnvironmentVariable("RANGER_HOST_URL", "http://127.0.0.1:1");
-            OutboxBackgroundModel oOutbox = NewOutbox();
             try
             {
-                Assert.True(oOutbox.Add(new RemoteLogOutboxMessage() { Subject = "first" }, new { ViolationID = 1 }));
-                Assert.True(oOutbox.Add(new RemoteLogOutboxMessage() { Subject = "second" }, new { ViolationID = 2 }));
+                Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "TOWED", "first"));
+                Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "CANCELLED", "second"));
                 await new SessionModel().CheckLogin();
 
-                await WaitFor(async () => (await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose)).Count(e => e.Subject == "Outbox RemoteLogOutboxMessage Not Sent") >= 2);
+                await WaitFor(async () => (await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose)).Count(e => e.Subject == "Outbox ViolationStatusUpdateOutboxMessage Not Sent") >= 2);
                 Assert.Equal(2, (await new OutboxDataModel().QueryMessages()).Count);
 
+                // The server returns while logged out: a failed message does not hold back later ones,
+                // so a pass that straddled its return could deliver them out of order.
+                await new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync();
                 await using var oServer = await BackOffice.Start();
+                await new SessionModel().CheckLogin();
                 await WaitFor(async () => (await new OutboxDataModel().QueryMessages()).Count == 0);
 
-                Assert.Equal(new[] { "first", "second" }, oServer.Store.Collection("appEvents").Select(e => (string)e["subject"]));
-                Assert.Equal("{\"ViolationID\":1}", (string)oServer.Store.Collection("appEvents")[0]["description"]);
-                Assert.Contains(await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose), e => e.Subject == "Outbox RemoteLogOutboxMessage Sent");
+                Assert.Equal(("CANCELLED", "second"), ((string)Violation(oServer, 9002)["status"], (string)Violation(oServer, 9002)["driverNotes"]));
+                Assert.Contains(await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose), e => e.Subject == "Outbox ViolationStatusUpdateOutboxMessage Sent");
             }
             finally
             {
@@ -94,26 +102,31 @@ namespace Ranger.Tests
         }
 
         [Fact]
-        public async Task Outbox_KeepsAMessageItCannotSend_WithoutHoldingBackLaterOnes_AndStopsOnLogout()
+        public async Task Outbox_KeepsMessagesItCannotSend_WithoutHoldingBackLaterOnes_AndStopsOnLogout()
         {
             TestEnvironment.NewDataFolder();
             await TestEnvironment.StoreSession();
             await using var oServer = await BackOffice.Start();
-            OutboxBackgroundModel oOutbox = NewOutbox();
+            using AndroidHost oHost = AndroidHost.Start();
+            ViolationModel oModel = await LoadLot();
+            OutboxBackgroundModel oOutbox = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
             try
             {
                 await new SessionModel().CheckLogin();
-                oOutbox.Add(new UnroutedOutboxMessage(), null);
-                oOutbox.Add(new RemoteLogOutboxMessage() { Subject = "after" }, null);
+                // No sender takes the first; the server refuses the second (no violation 404).
+                Assert.True(oOutbox.Add(new UnroutedOutboxMessage(), null));
+                Assert.True(oOutbox.Add(new ViolationStatusUpdateOutboxMessage() { violationID = 404, sessionID = 1001, status = "TOWED" }, new ViolationOutboxContext() { ViolationID = 404 }));
+                Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "CANCELLED", ""));
 
-                await WaitFor(async () => oServer.Store.Collection("appEvents").Count == 1);
+                await WaitFor(async () => (string)Violation(oServer, 9002)["status"] == "CANCELLED");
                 await new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync();
-                oOutbox.Add(new RemoteLogOutboxMessage() { Subject = "logged out" }, null);
-                await Task.Delay(1000);
+                Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "TOWED", ""));
+                await Task.Delay(500);
 
-                Assert.Equal("after", (string)Assert.Single(oServer.Store.Collection("appEvents"))["subject"]);
-                Assert.Equal(new[] { typeof(UnroutedOutboxMessage).FullName, typeof(RemoteLogOutboxMessage).FullName },
-                    (await new OutboxDataModel().QueryMessages()).Select(m => m.MessageTypeName));
+                Assert.Equal("CANCELLED", (string)Violation(oServer, 9002)["status"]);
+                // Left in order (beside the refreshes pushes queued): the unrouted, the refused and the late message.
+                Assert.Equal(new long[] { 0, 404, 9002 }, (await new OutboxDataModel().QueryMessages()).Where(m => m.MessageTypeName != typeof(ViolationUpdatedOutboxMessage).FullName)
+                    .Select(m => (long?)JObject.Parse(m.MessageJson)["violationID"] ?? 0));
             }
             finally
             {
@@ -121,11 +134,19 @@ namespace Ranger.Tests
             }
         }
 
-        private static OutboxBackgroundModel NewOutbox()
+        private static async Task<ViolationModel> LoadLot()
         {
-            OutboxBackgroundModel oOutbox = new OutboxBackgroundModel();
-            oOutbox.RegisterSender("Ranger.Tests.Outbox.Logged", () => new RemoteLogSender());
-            return oOutbox;
+            ViolationModel oModel = new ViolationModel();
+            Assert.True((await oModel.ExecuteListDeviceConfigBySessionAndLot(501)).Success);
+            return oModel;
+        }
+
+        private static JObject Violation(BackOffice oServer, long lViolationID)
+        {
+            lock (oServer.Store.Lock)
+            {
+                return (JObject)oServer.Store.Collection("violations").OfType<JObject>().Single(v => (long)v["violationID"] == lViolationID).DeepClone();
+            }
         }
 
         private static async Task WaitFor(Func<Task<bool>> fnCondition, int iSeconds = 20)
@@ -136,30 +157,6 @@ namespace Ranger.Tests
                 Assert.True(DateTime.Now < dtEnd, "timed out");
                 await Task.Delay(100);
             }
-        }
-    }
-}
-
-namespace Ranger.Tests.Outbox.Logged
-{
-    public class RemoteLogOutboxMessage
-    {
-        public string Subject { get; set; }
-    }
-
-    /// <summary>
-    /// Test-only sender: uploads the message through AppEventModel.RemoteLog and logs the attempt,
-    /// as the app's senders do.
-    /// </summary>
-    public class RemoteLogSender : RangerModel, IOutboxSender
-    {
-        public async Task<bool> SendMessage(OutboxMessage oOutboxMessage)
-        {
-            RemoteLogOutboxMessage oMessage = JsonConvert.DeserializeObject<RemoteLogOutboxMessage>(oOutboxMessage.MessageJson);
-            var oResult = await new AppEventModel().RemoteLog(oMessage.Subject, oOutboxMessage.ContextJson);
-            OutboxResult oOutboxResult = new OutboxResult(oResult.Success, oResult.TransactionMetaData);
-            await LogAppEvent(oOutboxMessage, oOutboxResult);
-            return oOutboxResult.Sent;
         }
     }
 }

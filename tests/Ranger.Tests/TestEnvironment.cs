@@ -17,6 +17,8 @@ namespace Ranger.Tests
             string sFolder = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             Environment.SetEnvironmentVariable("RANGER_DATA_FOLDER", sFolder);
+            // A fresh external storage too: no test's uploader sends another test's photos.
+            Environment.SetEnvironmentVariable("RANGER_EXTERNAL_STORAGE", Path.Combine(sFolder, "sdcard"));
             return sFolder;
         }
 
