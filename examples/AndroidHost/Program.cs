@@ -1,12 +1,18 @@
 using Android.App;
+using Android.Support.V4.App;
 using Android.Widget;
 using BririDex.Shared.Core.UI.Alert;
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Database.Common.AppEvents;
+using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.AppEvents;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Models.Session;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
 using QuameFen.Shared.Droid.Barcode;
+using QuameFen.Shared.Droid.Integration.Camera;
+using QuameFen.Shared.Droid.UI.PrivateProperty.Common;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -20,13 +26,18 @@ namespace Ranger.Examples
     /// one named), prints the screen, performs the commands given, waits for the activity to finish
     /// and prints the screen again.
     /// Arguments: [--session ID] [--set Key=Value]... [--event Subject=Description]... [--alert Title=Message]...
-    /// [--wait SECONDS] [ACTIVITY CLASS] [COMMAND]...
-    /// Commands: row:N, menu:ID_NAME, button:TEXT, back, result:ok|canceled, sleep:SECONDS, scan, dump.
+    /// [--login] [--lot ID] [--violation ID] [--wait SECONDS] [ACTIVITY CLASS] [COMMAND]...
+    /// Commands: row:N, menu:ID_NAME, button:TEXT, back, result:ok|canceled, sleep:SECONDS, scan,
+    /// photo:job|violation, types:MATCH_ID[:blank], dump.
     /// --session stores the session in the configuration as the sign-in screen would (SessionID);
     /// --set stores any other configuration value (CompanyID, UserName, DriverNumber, ...).
     /// --event logs an app event as the app's models do; --alert raises a logged alert through the
     /// app's alert manager once the app has started. scan runs the barcode scanner on the screen's
-    /// activity and shows what it read as a notice.
+    /// activity and shows what it read as a notice. Once the app has started: --login checks the stored
+    /// session as the splash does (the background models start); --lot loads the lot's violation types
+    /// and violations from the back office (PPCompanyLotID); --violation selects that violation.
+    /// photo launches the app's camera from the screen's activity (result:ok then takes the photo);
+    /// types fills a spinner of the screen's activity with the lot's violation types and prints it.
     /// </summary>
     public static class Program
     {
@@ -37,6 +48,8 @@ namespace Ranger.Examples
             int iWaitSeconds = 10;
             List<string> oCommands = new List<string>();
             List<string[]> oAlerts = new List<string[]>();
+            bool bLogin = false;
+            long lLotID = 0, lViolationID = 0;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--session")
@@ -57,6 +70,18 @@ namespace Ranger.Examples
                 {
                     oAlerts.Add(args[++i].Split('=', 2));
                 }
+                else if (args[i] == "--login")
+                {
+                    bLogin = true;
+                }
+                else if (args[i] == "--lot")
+                {
+                    lLotID = long.Parse(args[++i]);
+                }
+                else if (args[i] == "--violation")
+                {
+                    lViolationID = long.Parse(args[++i]);
+                }
                 else if (args[i] == "--wait")
                 {
                     iWaitSeconds = int.Parse(args[++i]);
@@ -76,6 +101,20 @@ namespace Ranger.Examples
             {
                 TinyIoCContainer.Current.Resolve<IAlertManager<RangerAlertType>>().Notify(sAlert[0], sAlert[1], RangerAlertType.TimedAndLogged, AlertPriority.Normal);
             }
+            if (bLogin)
+            {
+                await new SessionModel().CheckLogin();
+            }
+            ViolationModel oViolations = new ViolationModel();
+            if (lLotID > 0)
+            {
+                await oConfig.Set("PPCompanyLotID", lLotID);
+                Console.WriteLine("lot " + lLotID + " loaded: " + (await oViolations.ExecuteListDeviceConfigBySessionAndLot(lLotID)).Success);
+            }
+            if (lViolationID > 0)
+            {
+                Console.WriteLine("violation " + lViolationID + " selected: " + await oViolations.SetSelectedViolation(await oViolations.GetViolation(lViolationID)));
+            }
             Activity oActivity = oHost.StartActivity(oActivityType);
             Console.Write(oHost.DumpScreen());
             foreach (string sCommand in oCommands)
@@ -91,6 +130,8 @@ namespace Ranger.Examples
                     case "result": oHost.DeliverResult(sParts[1] == "ok" ? Result.Ok : Result.Canceled); break;
                     case "sleep": Thread.Sleep(TimeSpan.FromSeconds(double.Parse(sParts[1]))); break;
                     case "scan": Scan(oHost); break;
+                    case "photo": Photo(oHost.TopActivity, sParts[1] == "job"); break;
+                    case "types": await Types(oHost, sParts[1]); break;
                     default: Console.Write(oHost.DumpScreen()); break;
                 }
             }
@@ -98,6 +139,34 @@ namespace Ranger.Examples
             Console.WriteLine(bFinished ? "activity finished" : "activity still running after " + iWaitSeconds + " s");
             Console.Write(oHost.DumpScreen());
             return 0;
+        }
+
+        /// <summary>
+        /// Launches the registered camera from the activity on its UI thread, as a tap would.
+        /// </summary>
+        private static void Photo(Activity oActivity, bool bJob)
+        {
+            AndroidCamera oCamera = TinyIoCContainer.Current.Resolve<AndroidCamera>();
+            oActivity.RunOnUiThread(() => Console.WriteLine("camera launched: " + (bJob ? oCamera.LaunchJobPhoto(oActivity) : oCamera.LaunchViolationPhoto(oActivity))));
+        }
+
+        /// <summary>
+        /// Fills a new spinner of the screen's activity with RangerViolationTypeListManager (MATCH_ID
+        /// to select, ":blank" for the placeholder row), prints its rows (* selected), then populates again.
+        /// </summary>
+        private static async Task Types(AndroidHost oHost, string sArgument)
+        {
+            string[] sParts = sArgument.Split(':');
+            Spinner oSpinner = new Spinner(oHost.TopActivity);
+            RangerViolationTypeListManager oManager = new RangerViolationTypeListManager((FragmentActivity)oHost.TopActivity, oSpinner, sParts.Length > 1 && sParts[1] == "blank");
+            Console.WriteLine("populated: " + await oManager.Populate(new ViolationType { ViolationTypeID = long.Parse(sParts[0]) }));
+            oHost.WaitFor(() => oSpinner.Adapter != null, TimeSpan.FromSeconds(10));
+            for (int i = 0; i < oSpinner.Adapter.Count; i++)
+            {
+                TextView oRow = (TextView)oSpinner.Adapter.GetView(i, null, oSpinner);
+                Console.WriteLine("spinner " + (i == oSpinner.SelectedItemPosition ? "*" : " ") + "[" + i + "] \"" + oRow.Text + "\"");
+            }
+            Console.WriteLine("populated again: " + await oManager.Populate(null));
         }
 
         /// <summary>

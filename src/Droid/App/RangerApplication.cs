@@ -16,6 +16,7 @@ using QuameFen.Shared.Core.Models.Push;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.UI.Alert;
 using QuameFen.Shared.Droid.FileSystem;
+using QuameFen.Shared.Droid.Integration.Camera;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
 
@@ -49,6 +50,7 @@ namespace QuameFen.Shared.Droid.App
             TinyIoCContainer.Current.Register(oOutbox);
             TinyIoCContainer.Current.Register<ILocalFileSystem>(new AndroidLocalFileSystem());
             TinyIoCContainer.Current.Register(new DropboxBackgroundModel());
+            TinyIoCContainer.Current.Register(new AndroidCamera());
             TinyIoCContainer.Current.Register(new PushBackgroundModel());
 
             // The one alert manager: shows notices and keeps the logged kinds for the alerts screen

@@ -21,7 +21,7 @@ namespace Ranger.Server
             oRouter.Service("PrivateProperty/ViolationService/SaveStatus", SaveStatus);
             oRouter.Service("PrivateProperty/ViolationService/GetViolationByID", oCall => new JObject()
             {
-                ["Violations"] = new JArray(Violations(oCall.Store).Where(v => (long)v["violationID"] == oCall.Long("ID")))
+                ["Violations"] = new JArray(Violations(oCall.Store).Where(v => (long)v["violationID"] == oCall.Long("ID")).Select(Answer))
             });
             oRouter.Service("PrivateProperty/ViolationService/HandleTowJobStatus", HandleTowJobStatus);
             oRouter.Service("PrivateProperty/ViolationService/Update", Update);
@@ -60,8 +60,8 @@ namespace Ranger.Server
             return new JObject()
             {
                 ["ViolationTypes"] = oTypes,
-                ["Violations"] = new JArray(oCurrent.Where(v => (string)v["status"] != OPPORTUNITY_STATUS)),
-                ["Opportunities"] = new JArray(oCurrent.Where(v => (string)v["status"] == OPPORTUNITY_STATUS)),
+                ["Violations"] = new JArray(oCurrent.Where(v => (string)v["status"] != OPPORTUNITY_STATUS).Select(Answer)),
+                ["Opportunities"] = new JArray(oCurrent.Where(v => (string)v["status"] == OPPORTUNITY_STATUS).Select(Answer)),
             };
         }
 
@@ -230,6 +230,18 @@ namespace Ranger.Server
             oViolation["documentsAvailableFlag"] = true;
             PushViolationUpdated(oCall.Store, oViolation);
             return null;
+        }
+
+        /// <summary>
+        /// A stored violation as the service answers it, with its vehicleDescription: the non-blank
+        /// year, color, make and model joined by spaces.
+        /// </summary>
+        private static JObject Answer(JObject oViolation)
+        {
+            JObject oAnswer = (JObject)oViolation.DeepClone();
+            oAnswer["vehicleDescription"] = string.Join(" ", new[] { "vehicleYear", "vehicleColor", "vehicleMake", "vehicleModel" }
+                .Select(s => ((string)oViolation[s] ?? "").Trim()).Where(s => s.Length > 0));
+            return oAnswer;
         }
 
         private static IEnumerable<JObject> Violations(Store oStore)

@@ -82,8 +82,8 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                 {
                     Logger.Trace("[AndroidCamera:Launch] oFile=" + oFile);
 
-                    // Tell the Activity what is the current filename being tracked
-                    m_sFilename = sFileName;
+                    // Track the created file (its full path), which the camera writes and OnActivityResult queues
+                    m_sFilename = oLocalFileSystem.FilePath;
 
                     // The output to the filename
                     oIntent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(oFile));

@@ -213,13 +213,18 @@ namespace Android.App
 
         /// <summary>
         /// Ends the other app's activity started with StartActivityForResult (such as the camera):
-        /// the waiting activity gets OnActivityResult and is resumed.
+        /// the waiting activity gets OnActivityResult and is resumed. A camera that ends with Ok has
+        /// taken its photo first.
         /// </summary>
         public void DeliverResult(Result eResult, Intent oData = null)
         {
             Invoke(() =>
             {
                 Activity oActivity = m_oWaitingActivity ?? throw new InvalidOperationException("No activity waits for a result");
+                if (eResult == Result.Ok && m_oWaitingIntent.Action == Android.Provider.MediaStore.ActionImageCapture)
+                {
+                    CameraApp.TakePhoto(m_oWaitingIntent);
+                }
                 m_oWaitingActivity = null;
                 m_oWaitingIntent = null;
                 oActivity.OnActivityResult(m_iWaitingRequestCode, eResult, oData);

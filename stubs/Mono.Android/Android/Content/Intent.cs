@@ -24,6 +24,14 @@ namespace Android.Content
             return this;
         }
 
+        /// <summary>
+        /// The extra of that name, or null (for the host's stand-in apps).
+        /// </summary>
+        internal object GetExtra(string sName)
+        {
+            return m_oExtras.TryGetValue(sName, out object oValue) ? oValue : null;
+        }
+
         public override string ToString()
         {
             return Action + string.Concat(m_oExtras.Select(e => " " + e.Key + "=" + e.Value));

@@ -11,6 +11,11 @@ namespace Android.Net
             return new FileUri(oFile.AbsolutePath);
         }
 
+        /// <summary>
+        /// The file the URI names (for the host's stand-in apps).
+        /// </summary>
+        internal abstract string LocalPath { get; }
+
         private sealed class FileUri : Uri
         {
             private readonly string m_sPath;
@@ -19,6 +24,8 @@ namespace Android.Net
             {
                 m_sPath = sPath;
             }
+
+            internal override string LocalPath => m_sPath;
 
             public override string ToString()
             {

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 
 using Android.App;
 using Android.Content;
+using Android.Content.PM;
 using Android.OS;
 
 using BririDex.Shared.Core.Diagnostics;
@@ -26,6 +27,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail
 	/// Shows the violation category layout with the vehicle description in the title and passes
 	/// activity results to the camera.
 	/// </summary>
+	[Activity(Label = "@string/ranger_pp_violationdetail_category_activity_title", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
 	public class RangerCategoryActivity : BaseFragmentActivity
 	{
 		#region Screen Methods
@@ -71,7 +73,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail
 
 		/// <summary>
 		/// Camera intents return here, so the result is passed to the AndroidCamera registered in
-		/// the container; when none is registered it is only logged as not handled.
+		/// the container at the app's start, the one that launched the camera.
 		/// </summary>
 		protected override void OnActivityResult(int iRequestCode, Result oResultCode, Intent data)
 		{
