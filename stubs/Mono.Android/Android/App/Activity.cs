@@ -24,8 +24,6 @@ namespace Android.App
 
         public MenuInflater MenuInflater => new MenuInflater();
 
-        public bool IsFinishing { get; private set; }
-
         public bool IsDestroyed { get; private set; }
 
         internal List<Android.Support.V4.App.Fragment> Fragments { get; } = new List<Android.Support.V4.App.Fragment>();
@@ -78,7 +76,6 @@ namespace Android.App
         /// </summary>
         public void Finish()
         {
-            IsFinishing = true;
             AndroidHost.Current?.RunOnUiThread(() => AndroidHost.Current.Remove(this));
         }
 

@@ -22,11 +22,6 @@ namespace Android.App
             AndroidHost.Current.ShowDialog(this);
         }
 
-        public void Dismiss()
-        {
-            AndroidHost.Current.DismissDialog(this);
-        }
-
         internal sealed class Button
         {
             public string Text;

@@ -353,11 +353,6 @@ namespace Android.App
             RunOnUiThread(() => m_oDialogs.Add(oDialog));
         }
 
-        internal void DismissDialog(AlertDialog oDialog)
-        {
-            RunOnUiThread(() => m_oDialogs.Remove(oDialog));
-        }
-
         internal void AddNotice(string sText)
         {
             RunOnUiThread(() => m_oNotices.Add(sText));

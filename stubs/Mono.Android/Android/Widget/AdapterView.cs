@@ -32,7 +32,7 @@ namespace Android.Widget
         public bool PerformItemClick(View oView, int iPosition, long lId)
         {
             EventHandler<ItemClickEventArgs> fnHandler = ItemClick;
-            fnHandler?.Invoke(this, new ItemClickEventArgs(this, oView, iPosition, lId));
+            fnHandler?.Invoke(this, new ItemClickEventArgs(iPosition));
             return fnHandler != null;
         }
 
@@ -49,21 +49,12 @@ namespace Android.Widget
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView oParent, View oView, int iPosition, long lId)
+            public ItemClickEventArgs(int iPosition)
             {
-                Parent = oParent;
-                View = oView;
                 Position = iPosition;
-                Id = lId;
             }
 
-            public AdapterView Parent { get; }
-
-            public View View { get; }
-
             public int Position { get; }
-
-            public long Id { get; }
         }
     }
 }

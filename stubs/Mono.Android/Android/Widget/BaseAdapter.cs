@@ -27,12 +27,5 @@ namespace Android.Widget
         {
             return GetView(iPosition, oConvertView, oParent);
         }
-
-        /// <summary>
-        /// The host asks the adapter for its rows each time it shows them, so there is nothing to redraw here.
-        /// </summary>
-        public virtual void NotifyDataSetChanged()
-        {
-        }
     }
 }
