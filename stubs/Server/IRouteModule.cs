@@ -1,3 +1,4 @@
+// Part of the back-office stand-in (see Program.cs): one area's routes, mapped at start.
 namespace Ranger.Server
 {
     /// <summary>

@@ -1,3 +1,4 @@
+// Part of the back-office stand-in (see Program.cs): one web service call as a route sees it.
 using Newtonsoft.Json.Linq;
 
 namespace Ranger.Server
@@ -31,6 +32,14 @@ namespace Ranger.Server
         public string String(string sName)
         {
             return (string)Value(sName);
+        }
+
+        /// <summary>
+        /// The caller's session; a call that names none is refused as an invalid session.
+        /// </summary>
+        public JObject RequireSession()
+        {
+            return Session ?? throw new ServiceError(1001, "Invalid Session");
         }
     }
 }

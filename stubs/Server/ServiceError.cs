@@ -1,3 +1,4 @@
+// Part of the back-office stand-in (see Program.cs): an error answer a route gives.
 namespace Ranger.Server
 {
     /// <summary>

@@ -1,3 +1,4 @@
+// Part of the back-office stand-in (see Program.cs): maps the web service routes.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,3 +1,4 @@
+// Part of the back-office stand-in (see Program.cs): its in-memory data, loaded from seed/*.json.
 using Newtonsoft.Json.Linq;
 
 namespace Ranger.Server

@@ -13,10 +13,7 @@ namespace Ranger.Server
 
         private static JObject Add(ServiceCall oCall)
         {
-            if (oCall.Session == null)
-            {
-                throw new ServiceError(1001, "Invalid Session");
-            }
+            oCall.RequireSession();
             oCall.Store.Collection("appEvents").Add(new JObject()
             {
                 ["appEventID"] = oCall.Store.NextId("appEvents", "appEventID"),

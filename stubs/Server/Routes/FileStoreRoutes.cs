@@ -39,10 +39,7 @@ namespace Ranger.Server.Routes
         /// </summary>
         private static string LocalPath(string sRoot, ServiceCall oCall)
         {
-            if (oCall.Session == null)
-            {
-                throw new ServiceError(1001, "Invalid Session");
-            }
+            oCall.RequireSession();
             string[] oParts = (oCall.String("Path") ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (oParts.Length == 0 || oParts[0] != (string)oCall.Session["CompanyID"] || oParts.Any(p => p == ".."))
             {

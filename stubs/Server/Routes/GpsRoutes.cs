@@ -16,10 +16,7 @@ namespace Ranger.Server.Routes
 
         private static JObject HandleGPS(ServiceCall oCall)
         {
-            if (oCall.Session == null)
-            {
-                throw new ServiceError(1001, "Invalid Session");
-            }
+            oCall.RequireSession();
             string sLatitude = oCall.String("Latitude") ?? "";
             string sLongitude = oCall.String("Longitude") ?? "";
             if (sLatitude.Length == 0 && sLongitude.Length == 0)

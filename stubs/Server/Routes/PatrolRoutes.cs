@@ -28,9 +28,8 @@ namespace Ranger.Server
             {
                 throw new ServiceError(409, "Patrol job " + oJob["PatrolJobID"] + " is not assigned to session " + oCall.Session?["SessionID"]);
             }
-            JToken oTime = oCall.Value("statusTime");
             oJob["Status"] = oCall.String("status");
-            oJob["StatusTime"] = oTime == null || oTime.Type == JTokenType.Null ? DateTime.UtcNow : ((DateTime)oTime).ToUniversalTime();
+            oJob["StatusTime"] = ViolationRoutes.UtcTime(oCall, "statusTime");
             return null;
         }
 

@@ -50,10 +50,7 @@ namespace Ranger.Server
 
         private static List<JObject> SessionLots(ServiceCall oCall)
         {
-            if (oCall.Session == null)
-            {
-                throw new ServiceError(1001, "Invalid Session");
-            }
+            oCall.RequireSession();
             long lCompanyID = (long)oCall.Session["CompanyID"];
             return oCall.Store.Collection("propertyLots").OfType<JObject>().Where(l => (long)l["companyID"] == lCompanyID).ToList();
         }

@@ -86,9 +86,7 @@ namespace Ranger.Server.Routes
             });
             oRouter.Service("BackOffice/ChangeViolation", oCall =>
             {
-                long lViolationID = oCall.Long("violationID");
-                JObject oViolation = oCall.Store.Collection("violations").OfType<JObject>().FirstOrDefault(v => (long?)v.GetValue("violationID", StringComparison.OrdinalIgnoreCase) == lViolationID)
-                    ?? throw new ServiceError(404, "Unknown violation " + lViolationID);
+                JObject oViolation = ViolationRoutes.FindViolation(oCall);
                 foreach (JProperty oField in oCall.Payload.Properties())
                 {
                     oViolation[oField.Name] = oField.Value.DeepClone();

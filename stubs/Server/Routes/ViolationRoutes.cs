@@ -248,7 +248,7 @@ namespace Ranger.Server
             return oStore.Collection("violations").OfType<JObject>();
         }
 
-        private static JObject FindViolation(ServiceCall oCall)
+        public static JObject FindViolation(ServiceCall oCall)
         {
             long lViolationID = oCall.Long("violationID");
             return Violations(oCall.Store).FirstOrDefault(v => (long)v["violationID"] == lViolationID)
@@ -260,10 +260,7 @@ namespace Ranger.Server
         /// </summary>
         public static JObject SessionLot(ServiceCall oCall, long lCompanyLotID)
         {
-            if (oCall.Session == null)
-            {
-                throw new ServiceError(1001, "Invalid Session");
-            }
+            oCall.RequireSession();
             return oCall.Store.Collection("propertyLots").OfType<JObject>()
                 .FirstOrDefault(l => (long)l["companyLotID"] == lCompanyLotID && (long)l["companyID"] == (long)oCall.Session["CompanyID"])
                 ?? throw new ServiceError(404, "Lot " + lCompanyLotID + " is not one of the session's lots");
@@ -272,7 +269,7 @@ namespace Ranger.Server
         /// <summary>
         /// The request's time as UTC (the device sends its local time with its offset).
         /// </summary>
-        private static DateTime UtcTime(ServiceCall oCall, string sName)
+        public static DateTime UtcTime(ServiceCall oCall, string sName)
         {
             JToken oValue = oCall.Value(sName);
             return oValue == null || oValue.Type == JTokenType.Null ? DateTime.UtcNow : ((DateTime)oValue).ToUniversalTime();
