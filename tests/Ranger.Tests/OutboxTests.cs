@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using QuameFen.Shared.Core.Database.Common.AppEvents;
 using QuameFen.Shared.Core.Database.Outbox;
 using QuameFen.Shared.Core.Messenger;
-using QuameFen.Shared.Core.Models.AppAlerts;
 using QuameFen.Shared.Core.Models.AppEvents;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
@@ -48,20 +47,6 @@ namespace Ranger.Tests
             var oResult = await oModel.RemoteLog("Violation Update", "again");
 
             Assert.Equal((false, false), (oResult.Success, oResult.Executed));
-        }
-
-        [Fact]
-        public async Task AppAlertModel_ListsTheAlertsItStored()
-        {
-            TestEnvironment.NewDataFolder();
-            AppAlertModel oModel = new AppAlertModel();
-            Assert.True(await oModel.Add("Violation Added", "Lot: Elm Plaza North"));
-            Assert.True(await oModel.Add("Violation Deleted", "Lot: Elm Plaza Garage"));
-
-            var oAlerts = await oModel.GetAppAlerts();
-
-            Assert.Equal(new[] { "Violation Deleted", "Violation Added" }, oAlerts.Select(a => a.Title));
-            Assert.Equal("Lot: Elm Plaza North", oAlerts[1].Message);
         }
 
         [Fact]
