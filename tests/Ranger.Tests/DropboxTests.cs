@@ -31,7 +31,7 @@ namespace Ranger.Tests
             try
             {
                 await new SessionModel().CheckLogin();
-                await WaitFor(async () => (await DropboxEvents()).Count == 1);
+                await TestEnvironment.WaitFor(async () => (await DropboxEvents()).Count == 1);
 
                 Assert.Equal("job photo", File.ReadAllText(Path.Combine(sStore, "7", "Jobs", "42", "Photo_J42_a.jpg")));
                 Assert.Equal("violation photo", File.ReadAllText(Path.Combine(sStore, "7", "Violations", "55", "Photo_V55_b.jpg")));
@@ -40,7 +40,7 @@ namespace Ranger.Tests
 
                 File.WriteAllText(sUpload + "Photo_V55_d.jpg", "another");
                 Assert.True(TinyIoCContainer.Current.Resolve<DropboxBackgroundModel>().TickleUploader());
-                await WaitFor(async () => (await DropboxEvents()).Count == 2);
+                await TestEnvironment.WaitFor(async () => (await DropboxEvents()).Count == 2);
 
                 Assert.True(File.Exists(Path.Combine(sStore, "7", "Violations", "55", "Photo_V55_d.jpg")));
                 Assert.Equal("Uploaded=1,  Pending=0,  Temporary=1", (await DropboxEvents())[0].Description);
@@ -165,15 +165,6 @@ namespace Ranger.Tests
         private static async Task<List<AppEvent>> DropboxEvents()
         {
             return (await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose)).Where(e => e.Subject == "Dropbox Upload").ToList();
-        }
-
-        private static async Task WaitFor(Func<Task<bool>> fnCondition)
-        {
-            for (int i = 0; i < 200 && !await fnCondition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(await fnCondition());
         }
     }
 }

@@ -67,7 +67,7 @@ namespace Ranger.Tests
                 Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "CANCELLED", "second"));
                 await new SessionModel().CheckLogin();
 
-                await WaitFor(async () => (await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose)).Count(e => e.Subject == "Outbox ViolationStatusUpdateOutboxMessage Not Sent") >= 2);
+                await TestEnvironment.WaitFor(async () => (await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose)).Count(e => e.Subject == "Outbox ViolationStatusUpdateOutboxMessage Not Sent") >= 2);
                 Assert.Equal(2, (await new OutboxDataModel().QueryMessages()).Count);
 
                 // The server returns while logged out: a failed message does not hold back later ones,
@@ -75,7 +75,7 @@ namespace Ranger.Tests
                 await new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync();
                 await using var oServer = await BackOffice.Start();
                 await new SessionModel().CheckLogin();
-                await WaitFor(async () => (await new OutboxDataModel().QueryMessages()).Count == 0);
+                await TestEnvironment.WaitFor(async () => (await new OutboxDataModel().QueryMessages()).Count == 0);
 
                 Assert.Equal(("CANCELLED", "second"), ((string)Violation(oServer, 9002)["status"], (string)Violation(oServer, 9002)["driverNotes"]));
                 Assert.Contains(await new AppEventModel().GetAppEvents(AppEventPriorityType.Verbose), e => e.Subject == "Outbox ViolationStatusUpdateOutboxMessage Sent");
@@ -103,7 +103,7 @@ namespace Ranger.Tests
                 Assert.True(oOutbox.Add(new ViolationStatusUpdateOutboxMessage() { violationID = 404, sessionID = 1001, status = "TOWED" }, new ViolationOutboxContext() { ViolationID = 404 }));
                 Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "CANCELLED", ""));
 
-                await WaitFor(async () => (string)Violation(oServer, 9002)["status"] == "CANCELLED");
+                await TestEnvironment.WaitFor(async () => (string)Violation(oServer, 9002)["status"] == "CANCELLED");
                 await new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync();
                 Assert.True(await oModel.UpdateViolationStatus(await oModel.GetViolation(9002), "TOWED", ""));
                 await Task.Delay(500);
@@ -131,16 +131,6 @@ namespace Ranger.Tests
             lock (oServer.Store.Lock)
             {
                 return (JObject)oServer.Store.Collection("violations").OfType<JObject>().Single(v => (long)v["violationID"] == lViolationID).DeepClone();
-            }
-        }
-
-        private static async Task WaitFor(Func<Task<bool>> fnCondition, int iSeconds = 20)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
-            while (!await fnCondition())
-            {
-                Assert.True(DateTime.Now < dtEnd, "timed out");
-                await Task.Delay(100);
             }
         }
     }

@@ -51,7 +51,7 @@ namespace Ranger.Tests
             Assert.Equal("@ARRIVED", (await oModel.GetPatrol(801)).Status);
             await Login();
 
-            await WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@ARRIVED");
+            await TestEnvironment.WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@ARRIVED");
             Assert.InRange((DateTime)Job(oServer, 801)["StatusTime"], dtBefore, DateTime.UtcNow);
         }
 
@@ -71,7 +71,7 @@ namespace Ranger.Tests
             Assert.Equal("@ARRIVED", (await oModel.GetPatrol(801)).Status);
             await oFence.CheckPosition(At(32.790000));
             Assert.Equal("@DEPARTED", (await oModel.GetPatrol(801)).Status);
-            await WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@DEPARTED");
+            await TestEnvironment.WaitFor(async () => (string)Job(oServer, 801)["Status"] == "@DEPARTED");
         }
 
         private static GeolocationPosition At(double dLatitude)
@@ -88,7 +88,7 @@ namespace Ranger.Tests
 
             TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>().Add(new PatrolAssignmentRequestOutboxMessage() { sessionID = 1001, companyLotID = 503 }, new PatrolOutboxContext());
 
-            await WaitFor(async () => (long)Job(oServer, 802)["AssignedSessionID"] == 1001);
+            await TestEnvironment.WaitFor(async () => (long)Job(oServer, 802)["AssignedSessionID"] == 1001);
             Assert.Equal(("jdriver", "ASSIGNED"), ((string)Job(oServer, 802)["AssignedUsername"], (string)Job(oServer, 802)["Status"]));
         }
 
@@ -139,18 +139,8 @@ namespace Ranger.Tests
         private static async Task<Patrol> WaitForPatrol(long lPatrolJobID, Func<Patrol, bool> fnCondition)
         {
             Patrol oPatrol = null;
-            await WaitFor(async () => fnCondition(oPatrol = await new PatrolDataModel().QueryByPatrolID(lPatrolJobID)));
+            await TestEnvironment.WaitFor(async () => fnCondition(oPatrol = await new PatrolDataModel().QueryByPatrolID(lPatrolJobID)));
             return oPatrol;
-        }
-
-        private static async Task WaitFor(Func<Task<bool>> fnCondition, int iSeconds = 20)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
-            while (!await fnCondition())
-            {
-                Assert.True(DateTime.Now < dtEnd, "timed out");
-                await Task.Delay(100);
-            }
         }
     }
 }

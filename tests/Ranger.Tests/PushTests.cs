@@ -21,7 +21,7 @@ namespace Ranger.Tests
             JObject oAnswer = await Post(oServer, "BackOffice/ChangeViolation", new JObject() { ["violationID"] = 9002, ["status"] = "TOWED" });
 
             Assert.Contains(1001L, oAnswer["Sessions"].Values<long>());
-            await WaitFor(async () => (await oModel.GetViolation(9002)).Status == "TOWED");
+            await TestEnvironment.WaitFor(async () => (await oModel.GetViolation(9002)).Status == "TOWED");
         }
 
         [Fact]
@@ -31,11 +31,11 @@ namespace Ranger.Tests
             using AndroidHost oHost = await StartLoggedIn(oServer);
 
             await Post(oServer, "BackOffice/AssignPatrol", new JObject() { ["patrolJobID"] = 802, ["SessionID"] = 1001 });
-            await WaitFor(async () => (await new PatrolDataModel().QueryByPatrolID(802))?.Status == "ASSIGNED");
+            await TestEnvironment.WaitFor(async () => (await new PatrolDataModel().QueryByPatrolID(802))?.Status == "ASSIGNED");
             await Post(oServer, "BackOffice/AssignPatrol", new JObject() { ["patrolJobID"] = 802, ["SessionID"] = 1001, ["Notes"] = "Gate code 4411" });
-            await WaitFor(async () => (await new PatrolDataModel().QueryByPatrolID(802))?.Notes == "Gate code 4411");
+            await TestEnvironment.WaitFor(async () => (await new PatrolDataModel().QueryByPatrolID(802))?.Notes == "Gate code 4411");
             await Post(oServer, "BackOffice/AssignPatrol", new JObject() { ["patrolJobID"] = 802 });
-            await WaitFor(async () => await new PatrolDataModel().QueryByPatrolID(802) == null);
+            await TestEnvironment.WaitFor(async () => await new PatrolDataModel().QueryByPatrolID(802) == null);
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace Ranger.Tests
             Assert.True((await new ViolationModel().ExecuteListDeviceConfigBySessionAndLot(501)).Success);
             AndroidHost oHost = AndroidHost.Start();
             await new SessionEventMessage() { SessionEvent = SessionEvent.Login }.PublishAsync();
-            await WaitFor(async () => PushHub.Of(oServer.Store).Send(1001, "1000") > 0);
+            await TestEnvironment.WaitFor(async () => PushHub.Of(oServer.Store).Send(1001, "1000") > 0);
             return oHost;
         }
 
@@ -81,16 +81,6 @@ namespace Ranger.Tests
             JObject oAnswer = (JObject)JObject.Parse(await oResponse.Content.ReadAsStringAsync())["Payload"];
             Assert.Equal(0, (int)oAnswer["ErrorInfo"]["Number"]);
             return oAnswer;
-        }
-
-        private static async Task WaitFor(Func<Task<bool>> fnCondition)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(20);
-            while (!await fnCondition())
-            {
-                Assert.True(DateTime.Now < dtEnd, "timed out");
-                await Task.Delay(100);
-            }
         }
 
         /// <summary>

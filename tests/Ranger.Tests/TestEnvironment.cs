@@ -36,5 +36,18 @@ namespace Ranger.Tests
             await oConfig.Set("SessionID", lSessionID);
             await oConfig.Set("CompanyID", lCompanyID);
         }
+
+        /// <summary>
+        /// Waits until the condition holds, checking every 100 ms; fails after iSeconds.
+        /// </summary>
+        public static async Task WaitFor(Func<Task<bool>> fnCondition, int iSeconds = 20)
+        {
+            DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
+            while (!await fnCondition())
+            {
+                Assert.True(DateTime.Now < dtEnd, "timed out");
+                await Task.Delay(100);
+            }
+        }
     }
 }

@@ -49,7 +49,7 @@ namespace Ranger.Tests
             Assert.Equal((oOffline.OfflineID, "by the gate", 801L, "NEW1234"), ((string)oCreated["clientToken"], (string)oCreated["driverNotes"], (long)oCreated["patrolJobID"], (string)oCreated["license"]));
             Assert.Equal(("WAITING", oOffline.OfflineID, "2019 Red Kia Soul"), (oStored.Status, oStored.HistoricalOfflineID, oStored.VehicleDescription));
             Assert.Single(await m_oModel.GetViolations());
-            await WaitFor(async () => (await m_oModel.GetViolation())?.ViolationID == oStored.ViolationID);
+            await TestEnvironment.WaitFor(async () => (await m_oModel.GetViolation())?.ViolationID == oStored.ViolationID);
             await Alerted(a => a.Title == "Violation Added");
         }
 
@@ -64,7 +64,7 @@ namespace Ranger.Tests
             await Alerted(a => a.Title == "Violation not Created"
                 && a.Message == "Violation could not be created.\n\nReason: Vehicle PRM1000 holds a permit for Elm Plaza North (Suite 210)");
             Assert.Empty(await m_oModel.GetViolations());
-            await WaitFor(async () => (await Queued()).Count == 0);
+            await TestEnvironment.WaitFor(async () => (await Queued()).Count == 0);
             Assert.Equal(7, m_oServer.Store.Collection("violations").Count);
         }
 
@@ -99,7 +99,7 @@ namespace Ranger.Tests
             Assert.Equal(("CANCELLED", "owner moved it"), (oLocal.Status, oLocal.DriverNotes));
             await Login();
 
-            await WaitFor(async () => (string)ServerViolation(9002)["status"] == "CANCELLED");
+            await TestEnvironment.WaitFor(async () => (string)ServerViolation(9002)["status"] == "CANCELLED");
             Assert.Equal(("owner moved it", oLocal.StatusTime.Value.ToUniversalTime()), ((string)ServerViolation(9002)["driverNotes"], (DateTime)ServerViolation(9002)["statusTime"]));
         }
 
@@ -114,11 +114,11 @@ namespace Ranger.Tests
             Assert.True(await m_oModel.UpdateTowJobStatus(oLocal, 1018, "40.00", 503, "TK9", "moved"));
             await Login();
 
-            await WaitFor(async () => (long)ServerViolation(9001)["towJobStatusID"] == 1018);
+            await TestEnvironment.WaitFor(async () => (long)ServerViolation(9001)["towJobStatusID"] == 1018);
             JObject oServed = ServerViolation(9001);
             Assert.Equal(("35.00", 503L, null, "moved"), ((string)oServed["towJobDroppedFee"], (long)oServed["towJobLotID"], (string)oServed["towJobTicketNumber"], (string)oServed["driverNotes"]));
             // The sender refreshes the local row with each status the server answers, 1018 last.
-            await WaitFor(async () => (await m_oModel.GetViolation(9001)).TowJobStatusID == 1018);
+            await TestEnvironment.WaitFor(async () => (await m_oModel.GetViolation(9001)).TowJobStatusID == 1018);
         }
 
         [Fact]
@@ -131,7 +131,7 @@ namespace Ranger.Tests
             Assert.Equal(("2017 Black Honda Accord", "BXR5522", "C-77"), (oLocal.VehicleDescription, oLocal.License, oLocal.CaseNumber));
             await Login();
 
-            await WaitFor(async () => (string)ServerViolation(9002)["license"] == "BXR5522");
+            await TestEnvironment.WaitFor(async () => (string)ServerViolation(9002)["license"] == "BXR5522");
             JObject oServed = ServerViolation(9002);
             Assert.Equal(("1HGCM82633A004352", "OK", "C-77", "Accord"), ((string)oServed["vin"], (string)oServed["licenseState"], (string)oServed["caseNumber"], (string)oServed["vehicleModel"]));
         }
@@ -145,7 +145,7 @@ namespace Ranger.Tests
             Assert.False(await m_oModel.SaveDocumentReference(null, "/7/Violations/9002/b.jpg", 9002, 1001, "", ""));
             await Login();
 
-            await WaitFor(async () => (await Queued()).Count == 0);
+            await TestEnvironment.WaitFor(async () => (await Queued()).Count == 0);
             JObject oDocument = (JObject)Assert.Single(m_oServer.Store.Collection("violationDocuments"));
             Assert.Equal((9002L, 1L, sPath, "Front"), ((long)oDocument["violationID"], (long)oDocument["location"], (string)oDocument["path"], (string)oDocument["label"]));
             Assert.True((bool)ServerViolation(9002)["documentsAvailableFlag"]);
@@ -214,7 +214,7 @@ namespace Ranger.Tests
 
             Assert.True(await m_oModel.EnqueueViolationUpdated(9002));
 
-            await WaitFor(async () => (await m_oModel.GetViolation(9002)).Status == "TOWED");
+            await TestEnvironment.WaitFor(async () => (await m_oModel.GetViolation(9002)).Status == "TOWED");
             await Alerted(a => a.Title == "Violation Updated" && a.Message.Contains("Violation ID: 9002"));
         }
 
@@ -326,7 +326,7 @@ namespace Ranger.Tests
         private async Task LoginAndConnect()
         {
             await Login();
-            await WaitFor(async () => PushHub.Of(m_oServer.Store).Send(1001, "PrivatePropertySpotterJobUpdated", "801") > 0);
+            await TestEnvironment.WaitFor(async () => PushHub.Of(m_oServer.Store).Send(1001, "PrivatePropertySpotterJobUpdated", "801") > 0);
         }
 
         private static OutboxMessage Message(object oMessage, long lViolationID)
@@ -351,7 +351,7 @@ namespace Ranger.Tests
 
         private static Task Alerted(Func<AppAlert, bool> fnCondition)
         {
-            return WaitFor(async () => (await new AppAlertModel().GetAppAlerts()).Any(fnCondition));
+            return TestEnvironment.WaitFor(async () => (await new AppAlertModel().GetAppAlerts()).Any(fnCondition));
         }
 
         private JObject ServerViolation(long lViolationID)
@@ -376,18 +376,8 @@ namespace Ranger.Tests
         private static async Task<Violation> WaitForViolation(Func<Violation, bool> fnCondition)
         {
             Violation oFound = null;
-            await WaitFor(async () => (oFound = (await new ViolationModel().GetViolations()).FirstOrDefault(fnCondition)) != null);
+            await TestEnvironment.WaitFor(async () => (oFound = (await new ViolationModel().GetViolations()).FirstOrDefault(fnCondition)) != null);
             return oFound;
-        }
-
-        private static async Task WaitFor(Func<Task<bool>> fnCondition, int iSeconds = 20)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
-            while (!await fnCondition())
-            {
-                Assert.True(DateTime.Now < dtEnd, "timed out");
-                await Task.Delay(100);
-            }
         }
     }
 }
