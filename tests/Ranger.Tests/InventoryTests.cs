@@ -1,3 +1,6 @@
+using Android.App;
+using BririDex.Shared.Core.Geolocation;
+using BririDex.Shared.Core.Geolocation.XamarinMobile;
 using Newtonsoft.Json.Linq;
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Messenger;
@@ -6,6 +9,7 @@ using QuameFen.Shared.Core.Models.LotManager.Discharge;
 using QuameFen.Shared.Core.Models.LotManager.InventoryCheck;
 using QuameFen.Shared.Core.Models.Types;
 using QuameFen.Shared.Core.WebServices.General.AppSessionService.GetConfiguration;
+using TinyIoC;
 
 namespace Ranger.Tests
 {
@@ -174,6 +178,37 @@ namespace Ranger.Tests
             Assert.Equal((false, 2101), (oNoDescription.Success, oNoDescription.ErrorCode));
             Assert.True((await oModel.ExecuteSaveInventoryCheck(-1, "Spot check", "2026-12-14T18:05:09", "", new List<long> { 32 })).Success);
             Assert.Equal(new DateTime(2026, 12, 14, 18, 5, 9), (await oModel.ExecuteSearch()).Result.Single().CreatedDate);
+        }
+
+        [Fact]
+        public async Task InventoryCheckVehicle_CarriesTheDevicesLastGpsFix()
+        {
+            await using var oServer = await BackOffice.Start();
+            await StoreSessionAndLots(oServer);
+            string sTrack = Path.Combine(Environment.GetEnvironmentVariable("RANGER_DATA_FOLDER"), "track.csv");
+            File.WriteAllText(sTrack, "32.776900,-96.796800\n");
+            Environment.SetEnvironmentVariable("RANGER_GPS_TRACK", sTrack);
+            try
+            {
+                using AndroidHost oHost = AndroidHost.Start();
+                IGeolocationManager oGps = TinyIoCContainer.Current.Resolve<IGeolocationManager>();
+                ((GeolocationManager)oGps).MinimumTimeForPositionChanged = TimeSpan.FromMilliseconds(100);
+                oGps.StartListening();
+                await TestEnvironment.WaitFor(async () => oGps.LastPosition != null);
+                oGps.StopListening();
+                InventoryCheckModel oModel = new InventoryCheckModel();
+                Assert.True(await oModel.UISearchResultSelectedHandler((await oModel.ExecuteSearch()).Result.Single()));
+
+                Assert.True((await oModel.ExecuteSaveInventoryCheckVehicle(new SaveVehicleRequest() { JobID = 504, LotID = 31, LotRow = "A", LotSlot = "1" })).Success);
+                JObject oRecorded = oServer.Store.Collection("inventoryCheckVehicles").OfType<JObject>().Last();
+                Assert.Equal(("32.776900", "-96.796800", 504L), ((string)oRecorded["Latitude"], (string)oRecorded["Longitude"], (long)oRecorded["JobID"]));
+                Assert.NotEqual("", (string)oRecorded["GpsTime"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("RANGER_GPS_TRACK", null);
+                TinyIoCContainer.Current.Register<IGeolocationManager>(new GeolocationManager());
+            }
         }
 
         [Fact]
