@@ -58,6 +58,7 @@ namespace Ranger.Server
                     ["Reason"] = "Requested by driver",
                     ["Username"] = oCall.Session["UserName"],
                     ["Zone"] = oLot["zone"],
+                    ["AssignedSessionID"] = 0L,
                     ["IsDeleted"] = false,
                     ["PatrolFlag"] = oLot["patrolFlag"],
                     ["PatrolPriority"] = oLot["patrolPriority"],
