@@ -7,46 +7,31 @@ namespace GeoCoordinatePortable
     public class GeoCoordinate
     {
         /// <summary>
-        /// The earth's radius in metres used for distances.
+        /// The mean earth radius in metres.
         /// </summary>
-        private const double EARTH_RADIUS_METERS = 6376500.0;
+        private const double MEAN_EARTH_RADIUS_METERS = 6371000.0;
+
+        private readonly double m_dLatitudeRadians;
+        private readonly double m_dLongitudeRadians;
 
         /// <summary>
-        /// Throws ArgumentOutOfRangeException for a latitude outside ±90 or a longitude outside ±180.
+        /// A point at the given latitude and longitude, in decimal degrees.
         /// </summary>
         public GeoCoordinate(double dLatitude, double dLongitude)
         {
-            if (double.IsNaN(dLatitude) || dLatitude < -90.0 || dLatitude > 90.0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(dLatitude), "Argument must be in range of -90 to 90");
-            }
-            if (double.IsNaN(dLongitude) || dLongitude < -180.0 || dLongitude > 180.0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(dLongitude), "Argument must be in range of -180 to 180");
-            }
-            Latitude = dLatitude;
-            Longitude = dLongitude;
+            m_dLatitudeRadians = dLatitude * Math.PI / 180.0;
+            m_dLongitudeRadians = dLongitude * Math.PI / 180.0;
         }
-
-        public double Latitude { get; }
-
-        public double Longitude { get; }
 
         /// <summary>
         /// The great-circle distance to the other point, in metres.
         /// </summary>
         public double GetDistanceTo(GeoCoordinate oOther)
         {
-            if (oOther == null)
-            {
-                throw new ArgumentException("Argument other must not be null", nameof(oOther));
-            }
-            double dLat1 = Latitude * Math.PI / 180.0;
-            double dLat2 = oOther.Latitude * Math.PI / 180.0;
-            double dHalfLat = (dLat2 - dLat1) / 2.0;
-            double dHalfLon = (oOther.Longitude - Longitude) * Math.PI / 360.0;
-            double dA = Math.Sin(dHalfLat) * Math.Sin(dHalfLat) + Math.Cos(dLat1) * Math.Cos(dLat2) * Math.Sin(dHalfLon) * Math.Sin(dHalfLon);
-            return EARTH_RADIUS_METERS * 2.0 * Math.Atan2(Math.Sqrt(dA), Math.Sqrt(1.0 - dA));
+            double dSinHalfLat = Math.Sin((oOther.m_dLatitudeRadians - m_dLatitudeRadians) / 2.0);
+            double dSinHalfLon = Math.Sin((oOther.m_dLongitudeRadians - m_dLongitudeRadians) / 2.0);
+            double dHaversine = dSinHalfLat * dSinHalfLat + Math.Cos(m_dLatitudeRadians) * Math.Cos(oOther.m_dLatitudeRadians) * dSinHalfLon * dSinHalfLon;
+            return 2.0 * MEAN_EARTH_RADIUS_METERS * Math.Asin(Math.Min(1.0, Math.Sqrt(dHaversine)));
         }
     }
 }

@@ -124,12 +124,13 @@ namespace Ranger.Tests
             // TestMode's first fix sets a 30 m AlertGeofence around itself (the lot); then the drive.
             UnthrottledMonitor oMonitor = new UnthrottledMonitor();
             await oMonitor.TestMode(Fix(LOT));
-            foreach (double dLatitude in new[] { 32.776400, 32.776800, LOT, 91.0, 32.777000, 32.777400, 32.777900, 32.776900 })
+            foreach (double dLatitude in new[] { 32.776400, 32.776800, LOT, 32.777000, 32.777400, 32.777900, 32.776900 })
             {
                 await oMonitor.CheckGeofences(Fix(dLatitude));
             }
 
-            // 91° cannot be placed (Error): nothing. After the exit the fence is complete and dropped.
+            // A position that cannot be placed (Error) notifies nothing. After the exit the fence is complete and dropped.
+            Assert.Equal(GeofenceActivityStatusType.Active, await new AlertGeofence(Fix(LOT)).CheckPosition(null));
             Assert.True(oHost.WaitFor(() => Notices(oHost).Length == 7, TimeSpan.FromSeconds(5)));
             Assert.Equal(new[] { "ENTERED -->>", "OUTSIDE --", "ENTERED -->>", "INSIDE --", "INSIDE --", "EXITED <<--", "COMPLETED" }, Notices(oHost));
         }

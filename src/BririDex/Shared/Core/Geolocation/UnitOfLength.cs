@@ -2,8 +2,6 @@ namespace BririDex.Shared.Core.Geolocation
 {
     public enum UnitOfLength
     {
-        Meters,
-        Kilometers,
-        Miles
+        Meters
     }
 }

@@ -8,9 +8,6 @@ namespace BririDex.Shared.Core.Geolocation.XamarinMobile
     /// </summary>
     public class GeolocationPosition : IGeolocationPosition
     {
-        private const double METERS_PER_KILOMETER = 1000.0;
-        private const double METERS_PER_MILE = 1609.344;
-
         public double Latitude { get; set; }
 
         public double Longitude { get; set; }
@@ -18,20 +15,11 @@ namespace BririDex.Shared.Core.Geolocation.XamarinMobile
         public DateTimeOffset Timestamp { get; set; }
 
         /// <summary>
-        /// The great-circle distance to the other position, in the unit asked for.
+        /// The great-circle distance to the other position, in metres (the only unit the app asks for).
         /// </summary>
         public double DistanceTo(IGeolocationPosition oOther, UnitOfLength eUnit)
         {
-            double dMeters = new GeoCoordinate(Latitude, Longitude).GetDistanceTo(new GeoCoordinate(oOther.Latitude, oOther.Longitude));
-            switch (eUnit)
-            {
-                case UnitOfLength.Kilometers:
-                    return dMeters / METERS_PER_KILOMETER;
-                case UnitOfLength.Miles:
-                    return dMeters / METERS_PER_MILE;
-                default:
-                    return dMeters;
-            }
+            return new GeoCoordinate(Latitude, Longitude).GetDistanceTo(new GeoCoordinate(oOther.Latitude, oOther.Longitude));
         }
 
         public override string ToString()
