@@ -3,8 +3,6 @@ using QuameFen.Shared.Core.Database.PrivateProperty;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
-using QuameFen.Shared.Core.Database.VehicleMakesModels;
-using QuameFen.Shared.Core.WebServices.LotManager.ListVehicleMakesAndModels;
 
 namespace Ranger.Tests
 {
@@ -120,7 +118,7 @@ namespace Ranger.Tests
         }
 
         [Fact]
-        public async Task Violations_InsertReplaceQueryAndSummary()
+        public async Task Violations_InsertReplaceAndQuery()
         {
             TestEnvironment.NewDataFolder();
             ViolationDataModel oModel = new ViolationDataModel();
@@ -159,12 +157,6 @@ namespace Ranger.Tests
             Assert.Empty(await oModel.QueryViolationTypesByLot(5002));
             Assert.Single(await oModel.QueryViolationTypesByLot(5001));
 
-            // Summary per item in input order: all / OPPORTUN / WAITING counts; a null item gives zeros.
-            List<ViolationSummary<Lot>> oSummaries = await oModel.QueryViolationSummary(new List<Lot>() { new Lot() { CompanyLotID = 5002 }, null, new Lot() { CompanyLotID = 5001 }, new Lot() { CompanyLotID = 9 } });
-            Assert.Equal(new[] { (3, 1, 2, true), (0, 0, 0, false), (1, 0, 0, true), (0, 0, 0, false) },
-                oSummaries.Select(s => (s.ViolationCount, s.OpportunityCount, s.WaitingCount, s.Assigned)));
-            Assert.Equal(5001, oSummaries[2].Item.CompanyLotID);
-            Assert.Empty(await oModel.QueryViolationSummary<Patrol>(null));
         }
 
         [Fact]
@@ -234,26 +226,6 @@ namespace Ranger.Tests
                 Violation oRow = await oModel.QueryViolationByViolationID(400);
                 Assert.Equal(("S" + i, (long)i, "" + i), (oRow.Status, oRow.TowJobStatusID, oRow.VehicleYear));
             }
-        }
-
-        [Fact]
-        public async Task VehicleMakesModels_PopulateMakesAndModels()
-        {
-            TestEnvironment.NewDataFolder();
-            VehicleMakeModelDataModel oModel = new VehicleMakeModelDataModel();
-            Assert.True(await oModel.Populate(new List<MakeAndModelDataObject>()
-            {
-                new MakeAndModelDataObject() { Make = " Toyota", Model = "Corolla " },
-                new MakeAndModelDataObject() { Make = "Honda", Model = "Civic" },
-                new MakeAndModelDataObject() { Make = "Toyota ", Model = "Camry" },
-                new MakeAndModelDataObject() { Make = "Honda", Model = "Accord" },
-            }));
-            Assert.True(await oModel.Populate(null));
-            Assert.False(await oModel.Populate(new List<MakeAndModelDataObject>() { new MakeAndModelDataObject() { Make = "Kia" } }));
-
-            Assert.Equal(new[] { "Honda", "Toyota" }, (await oModel.QueryMakes()).Select(m => m.Make));
-            Assert.Equal(new[] { "Camry", "Corolla" }, (await oModel.QueryModels("Toyota")).Select(m => m.Model));
-            Assert.Empty(await oModel.QueryModels("Kia"));
         }
 
         [Fact]

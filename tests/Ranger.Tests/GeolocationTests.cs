@@ -42,7 +42,7 @@ namespace Ranger.Tests
             try
             {
                 await new SessionModel().CheckLogin();
-                await WaitFor(() => Posted(oServer).Length == 4, 25);
+                await TestEnvironment.WaitFor(() => Task.FromResult(Posted(oServer).Length == 4), 25);
                 await new SessionEventMessage() { SessionEvent = SessionEvent.Logout }.PublishAsync();
                 await Task.Delay(1500);
 
@@ -153,16 +153,6 @@ namespace Ranger.Tests
             lock (oServer.Store.Lock)
             {
                 return oServer.Store.Collection("gpsPositions").Select(p => (string)p["latitude"]).ToArray();
-            }
-        }
-
-        private static async Task WaitFor(Func<bool> fnCondition, int iSeconds)
-        {
-            DateTime dtEnd = DateTime.Now.AddSeconds(iSeconds);
-            while (!fnCondition())
-            {
-                Assert.True(DateTime.Now < dtEnd, "timed out");
-                await Task.Delay(50);
             }
         }
 

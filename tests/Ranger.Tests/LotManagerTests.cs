@@ -166,7 +166,11 @@ namespace Ranger.Tests
         public async Task MakesAndModels_ComeFromTheLocalTableWithForcedEntriesSorted()
         {
             TestEnvironment.NewDataFolder();
-            await new VehicleMakeModelDataModel().Populate(new List<MakeAndModelDataObject>() { new MakeAndModelDataObject() { Make = "Toyota", Model = "Camry" }, new MakeAndModelDataObject() { Make = "Honda", Model = "Civic" }, new MakeAndModelDataObject() { Make = "Toyota", Model = "Tacoma" } });
+            VehicleMakeModelDataModel oTable = new VehicleMakeModelDataModel();
+            // Stored trimmed; a null list adds nothing, and an entry without a model fails the batch.
+            Assert.True(await oTable.Populate(new List<MakeAndModelDataObject>() { new MakeAndModelDataObject() { Make = " Toyota", Model = "Camry " }, new MakeAndModelDataObject() { Make = "Honda", Model = "Civic" }, new MakeAndModelDataObject() { Make = "Toyota ", Model = "Tacoma" } }));
+            Assert.True(await oTable.Populate(null));
+            Assert.False(await oTable.Populate(new List<MakeAndModelDataObject>() { new MakeAndModelDataObject() { Make = "Kia" } }));
             VehicleMakeModelModel oModel = new VehicleMakeModelModel();
 
             Assert.Equal(new[] { "Honda", "Toyota" }, await oModel.GetMakes());
@@ -174,6 +178,7 @@ namespace Ranger.Tests
             Assert.Equal(new[] { "Honda", "Toyota" }, await oModel.GetMakes(null, " toyota "));
             Assert.Equal(new[] { "Camry", "Corolla", "Tacoma" }, await oModel.GetModels("Toyota", null, "Corolla"));
             Assert.Empty(await oModel.GetModels(null));
+            Assert.Empty(await oModel.GetModels("Kia"));
         }
     }
 }

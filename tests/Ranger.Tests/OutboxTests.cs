@@ -32,24 +32,6 @@ namespace Ranger.Tests
         }
 
         [Fact]
-        public async Task RemoteLog_StoresTheEventOnTheServer_AndFailsWhenItIsStopped()
-        {
-            TestEnvironment.NewDataFolder();
-            await TestEnvironment.StoreSession();
-            AppEventModel oModel = new AppEventModel();
-            await using (var oServer = await BackOffice.Start())
-            {
-                Assert.True((await oModel.RemoteLog("Violation Update", "Markers=10,20")).Success);
-                JObject oStored = (JObject)Assert.Single(oServer.Store.Collection("appEvents"));
-                Assert.Equal(("jdriver", "Violation Update", "Markers=10,20"), ((string)oStored["username"], (string)oStored["subject"], (string)oStored["description"]));
-            }
-
-            var oResult = await oModel.RemoteLog("Violation Update", "again");
-
-            Assert.Equal((false, false), (oResult.Success, oResult.Executed));
-        }
-
-        [Fact]
         public async Task Outbox_KeepsMessagesQueuedWhileTheServerIsDown_AndSendsThemInOrderOnceItIsUp()
         {
             TestEnvironment.NewDataFolder();

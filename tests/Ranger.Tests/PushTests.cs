@@ -86,15 +86,22 @@ namespace Ranger.Tests
         /// <summary>
         /// Stands in for the trace output; Found gets the first line that holds the text.
         /// </summary>
-        private sealed class LineCatcher(string sStart) : TextWriter
+        private sealed class LineCatcher : TextWriter
         {
+            private readonly string m_sStart;
+
+            public LineCatcher(string sStart)
+            {
+                m_sStart = sStart;
+            }
+
             public TaskCompletionSource<string> Found { get; } = new TaskCompletionSource<string>(TaskCreationOptions.RunContinuationsAsynchronously);
 
             public override Encoding Encoding => Encoding.UTF8;
 
             public override void WriteLine(string sLine)
             {
-                if (sLine?.Contains(sStart) == true)
+                if (sLine?.Contains(m_sStart) == true)
                 {
                     Found.TrySetResult(sLine);
                 }

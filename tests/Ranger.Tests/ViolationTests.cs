@@ -200,9 +200,12 @@ namespace Ranger.Tests
         {
             await LoadLot();
 
-            var oSummaries = await m_oModel.GetViolationSummary(new List<Patrol>() { await new PatrolModel().GetPatrol(801), new Patrol() { CompanyLotID = 503 } });
+            var oSummaries = await m_oModel.GetViolationSummary(new List<Patrol>() { await new PatrolModel().GetPatrol(801), null, new Patrol() { CompanyLotID = 503 } });
 
-            Assert.Equal(new[] { (4, 1, 2, true), (0, 0, 0, false) }, oSummaries.Select(s => (s.ViolationCount, s.OpportunityCount, s.WaitingCount, s.Assigned)));
+            // One per item in input order; a null item gives zeros, and no list an empty summary.
+            Assert.Equal(new[] { (4, 1, 2, true), (0, 0, 0, false), (0, 0, 0, false) }, oSummaries.Select(s => (s.ViolationCount, s.OpportunityCount, s.WaitingCount, s.Assigned)));
+            Assert.Equal(503, oSummaries[2].Item.CompanyLotID);
+            Assert.Empty(await m_oModel.GetViolationSummary<Patrol>(null));
         }
 
         [Fact]

@@ -13,13 +13,13 @@ using QuameFen.Shared.Core.FileSystem;
 using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
-using QuameFen.Shared.Core.Models.Push;
-using QuameFen.Shared.Core.UI.Alert;
-using QuameFen.Shared.Droid.UI.Alert;
-using QuameFen.Shared.Droid.FileSystem;
-using QuameFen.Shared.Droid.Integration.Camera;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Models.Push;
+using QuameFen.Shared.Core.UI.Alert;
+using QuameFen.Shared.Droid.FileSystem;
+using QuameFen.Shared.Droid.Integration.Camera;
+using QuameFen.Shared.Droid.UI.Alert;
 
 using System;
 

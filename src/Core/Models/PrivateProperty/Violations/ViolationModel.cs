@@ -718,8 +718,8 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                         {
                             if (oViolation != null)
                             {
-                                // Violations with ID 0 are renamed here too, with no check on the
-                                // ID.
+                                // Violations with ID 0 are passed too; RenameFilesForOfflineViolation
+                                // leaves them alone, as they have no server ID to rename to.
                                 iTotalRenamed += oDropboxModel.RenameFilesForOfflineViolation(oViolation.HistoricalOfflineID, oViolation.ViolationID);
                                 iTotalViolations++;
                             }

@@ -21,9 +21,21 @@ namespace BririDex.Shared.Droid.UI.Lists
         /// </summary>
         public Context AdapterContext { get; set; }
 
-        public override int Count => AdapterData?.Count ?? 0;
+        public override int Count
+        {
+            get
+            {
+                return AdapterData?.Count ?? 0;
+            }
+        }
 
-        public override T this[int iPosition] => AdapterData[iPosition];
+        public override T this[int iPosition]
+        {
+            get
+            {
+                return AdapterData[iPosition];
+            }
+        }
 
         public override long GetItemId(int iPosition)
         {
