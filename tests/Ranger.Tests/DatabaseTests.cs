@@ -156,7 +156,6 @@ namespace Ranger.Tests
             Assert.False(await oModel.DeleteViolationTypes(5002));
             Assert.Empty(await oModel.QueryViolationTypesByLot(5002));
             Assert.Single(await oModel.QueryViolationTypesByLot(5001));
-
         }
 
         [Fact]
