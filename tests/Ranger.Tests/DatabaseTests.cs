@@ -111,7 +111,8 @@ namespace Ranger.Tests
                 oConn.InsertAll(new[] { new Space() { SpaceID = 2, LotID = 501, Name = "B2" }, new Space() { SpaceID = 1, LotID = 501, Name = "A1" }, new Space() { SpaceID = 3, LotID = 502, Name = "C3" } });
             }
             Assert.Equal(new[] { "A1", "B2", "C3" }, (await oModel.QuerySpaces()).Select(s => s.Name));
-            Assert.Equal(new[] { "A1", "B2" }, (await oModel.QuerySpaces(501)).Select(s => s.Name));
+            Assert.Equal(new[] { "B2" }, (await oModel.QuerySpaces(2)).Select(s => s.Name));
+            Assert.Empty(await oModel.QuerySpaces(501));
 
             Assert.True(await oModel.Destroy());
             Assert.Empty(await oModel.QueryLots());
@@ -204,6 +205,7 @@ namespace Ranger.Tests
             Assert.True(await oModel.InsertOfflineViolation(NewViolation(0, 5001, "WAITING", 1, "off-9")));
             Assert.True(await oModel.DeleteOfflineViolation("off-9"));
             Assert.False(await oModel.DeleteOfflineViolation("off-9"));
+            Assert.False(await oModel.DeleteOfflineViolation(null));
             Assert.True(await oModel.DeleteViolation(oRow));
             Assert.False(await oModel.DeleteViolation(300));
             Assert.False(await oModel.DeleteViolation(null));
@@ -231,8 +233,7 @@ namespace Ranger.Tests
         public void Formatters_ViolationAndLot()
         {
             Violation oViolation = new Violation() { TowJobDroppedFee = "35.00", License = " ABC123 ", Address1 = "12 Main St", City = "Austin", State = "TX", Zip = "78701" };
-            // A part alone keeps its separator: the plate without a state ends in a space.
-            Assert.Equal(("No Vehicle Description", "$35.00", "ABC123 ", "12 Main St\nAustin, TX 78701"),
+            Assert.Equal(("No Vehicle Description", "$35.00", "ABC123", "12 Main St\nAustin, TX 78701"),
                 (oViolation.GetFormattedVehicleDescription(), oViolation.GetFormattedDroppedFee(), oViolation.GetFormattedLicensePlate(), oViolation.GetFormattedAddress()));
             oViolation = new Violation() { VehicleDescription = "Red Civic", LicenseState = "TX", City = "Austin" };
             Assert.Equal(("Red Civic", "", "(TX)", "No Address"),

@@ -89,7 +89,7 @@ namespace Ranger.Tests
             Directory.CreateDirectory(Path.Combine(sStore, "7", "Violations", "55"));
             File.WriteAllText(Path.Combine(sStore, "7", "Jobs", "42", "Photo_J42_s.jpg"), "");
             File.WriteAllText(Path.Combine(sStore, "7", "Violations", "55", "Photo_V55_s.jpg"), "");
-            foreach (string sName in new[] { "Photo_J42_l.jpg", "Photo_V55_l.jpg", "Photo_TGoff_l.jpg", "Photo_V56_l.jpg" })
+            foreach (string sName in new[] { "Photo_J42_l.jpg", "Photo_V55_l.jpg", "Photo_TGoff_l.jpg", "Photo_V56_l.jpg", "Photo_J420_l.jpg", "Photo_V550_l.jpg", "Photo_TGoff2_l.jpg" })
             {
                 File.WriteAllText(sUpload + sName, "");
             }
@@ -105,6 +105,11 @@ namespace Ranger.Tests
             string sLocal = "file://" + sUpload;
             Assert.Equal(new[] { "dropthumb:///7/Jobs/42/Photo_J42_s.jpg", sLocal + "Photo_J42_l.jpg", "dropthumb:///7/Violations/55/Photo_V55_s.jpg",
                 sLocal + "Photo_V55_l.jpg", sLocal + "Photo_TGoff_l.jpg", sLocal + "Photo_V55_new.jpg" }, oModel.ThumbnailUrls.Select(u => u.ToString()));
+
+            // A request with IDs but no store credentials fails through the callback.
+            TaskCompletionSource<(bool, List<ThumbnailUrl>)> oFailed = new TaskCompletionSource<(bool, List<ThumbnailUrl>)>();
+            new DropboxThumbnailGenerator().Load(new DropboxThumbnailRequest() { JobIds = new List<string>() { "42" }, CompletionCallback = (bSuccess, oUrls) => oFailed.TrySetResult((bSuccess, oUrls)) });
+            Assert.Equal((false, null), await oFailed.Task.WaitAsync(TimeSpan.FromSeconds(20)));
         }
 
         [Theory]

@@ -71,11 +71,9 @@ namespace QuameFen.Shared.Droid.FileSystem
                 LogFolderName = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + File.Separator + oApplicationInfo.CompanyShortName + File.Separator + oApplicationInfo.AppShortName + File.Separator + "Log" + File.Separator;
 
                 // Create the Folders
-                CreateFolder(UploadFolderName);
-                CreateFolder(DownloadFolderName);
-                CreateFolder(LogFolderName);
-
-                bSuccess = true;
+                bSuccess = CreateFolder(UploadFolderName);
+                bSuccess = CreateFolder(DownloadFolderName) && bSuccess;
+                bSuccess = CreateFolder(LogFolderName) && bSuccess;
             }
             Logger.Trace("[AndroidLocalFileSystem:GenerateSpecialFolders] UploadFolderName='" + StringUtilities.ForceString(UploadFolderName) + "'");
             Logger.Trace("[AndroidLocalFileSystem:GenerateSpecialFolders] DownloadFolderName='" + StringUtilities.ForceString(DownloadFolderName) + "'");
@@ -93,12 +91,13 @@ namespace QuameFen.Shared.Droid.FileSystem
             // http://stackoverflow.com/questions/10871108/android-how-to-create-a-folder-in-sdcard
             Logger.Trace("[AndroidLocalFileSystem:CreateFolder] sPath=" + StringUtilities.ForceString(sPath));
 
+            bool bSuccess = true;
             File f = new File(sPath);
             if (!f.Exists())
             {
-                f.Mkdirs();
+                bSuccess = f.Mkdirs();
             }
-            return true;
+            return bSuccess;
         }
 
         /// <summary>

@@ -185,8 +185,8 @@ namespace QuameFen.Shared.Core.Models.LotManager
 
       // Search for this vehicle
       StorageJobSummary oSelectedVehicle = await this.GetSelectedVehicle();
-      // A JobID of zero passes this check. Only a negative JobID counts as no job selected.
-      if (oSelectedVehicle != null && oSelectedVehicle.JobID >= 0)
+      // A JobID of zero or less counts as no job selected.
+      if (oSelectedVehicle != null && oSelectedVehicle.JobID > 0)
       {
         // Extract the appropriate parameters
         SearchQuery oQuery = new SearchQuery();

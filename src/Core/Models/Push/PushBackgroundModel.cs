@@ -237,10 +237,12 @@ namespace QuameFen.Shared.Core.Models.Push
                             BririDex.Shared.Core.Diagnostics.Logger.Trace("[PushBackgroundModel:MessageReceivedHandler] DEFAULT handler");
 
                             // Unknown message types are dropped while push is stopped, because the
-                            // processor task is null at that time.
-                            if (MessageProcessorBackgroundTask != null)
+                            // processor task is null at that time; it is read once, as StopPush may
+                            // clear it on another thread.
+                            MessageProcessorBackgroundTask oProcessor = MessageProcessorBackgroundTask;
+                            if (oProcessor != null)
                             {
-                                MessageProcessorBackgroundTask.ProcessMessage(oMessage);
+                                oProcessor.ProcessMessage(oMessage);
                                 bSuccess = true;
                             }
                         }

@@ -295,10 +295,8 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Properties
 			
 			List<Space> oQueryResult = null;
 			if (SpaceID != null) {
-				// This filters on the LotID column, so the argument selects every space in that
-				// lot rather than a single SpaceID.
 				oQueryResult = await Query<Space, string> (
-					f => (f.LotID == (int)SpaceID),
+					f => (f.SpaceID == (int)SpaceID),
 					s => s.Name);
 			} else {
 				oQueryResult = await Query<Space, string> (

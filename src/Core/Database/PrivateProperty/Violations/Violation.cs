@@ -195,7 +195,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
             // when both are blank after trimming, sDefault is returned.
             if ((sPlate.Length > 0) || (sPlateState.Length > 0))
             {
-                sResult = string.Format("{0}{1}{2}{3}{4}", sPlate, (sPlate.Length > 0) ? " " : "",
+                sResult = string.Format("{0}{1}{2}{3}{4}", sPlate, (sPlate.Length > 0 && sPlateState.Length > 0) ? " " : "",
                                                            (sPlateState.Length > 0) ? "(" : "", sPlateState,
                                                            (sPlateState.Length > 0) ? ")" : "");
             }

@@ -733,10 +733,14 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
             
             bool bSuccess = false;
 
-            // Form the match (WHERE) clause
+            // Form the match (WHERE) clause; a null or empty ID names no offline record (server
+            // violations are stored with an empty OfflineID), so nothing is deleted.
             Expression<Func<Violation, bool>> oMatchClause = d => d.OfflineID == sOfflineID;
 
-            bSuccess = await base.Delete(oMatchClause);
+            if (!string.IsNullOrEmpty(sOfflineID))
+            {
+                bSuccess = await base.Delete(oMatchClause);
+            }
 
             return bSuccess;
 

@@ -153,151 +153,163 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails {
 
         /// <summary>
         /// Only the request's credentials are copied into a fresh initializer, so setting JobID on
-        /// it does not alter the request's own initializer. Assumes DropNetInitializer is set
-        /// whenever JobIds is.
+        /// it does not alter the request's own initializer. An exception, such as JobIds without a
+        /// DropNetInitializer, routes to Failed.
         /// </summary>
         protected async Task<SMTrigger> HandleJobPhotos(DropboxThumbnailRequest oDropboxThumbnailRequest) {
             var eResult = SMTrigger.Failure;
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] Now=" + DateTime.Now.ToString("O"));
 
-            if (oDropboxThumbnailRequest != null
-                && oDropboxThumbnailRequest.JobIds != null) {
-                var oInitializer = new DropNetInitializer();
-                oInitializer.CompanyID = oDropboxThumbnailRequest.DropNetInitializer.CompanyID;
-                oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
-                oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
-                oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
-                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.JobSitePhoto;
-                oInitializer.Scheme = "dropthumb://";
+            try {
+                if (oDropboxThumbnailRequest != null
+                    && oDropboxThumbnailRequest.JobIds != null) {
+                    var oInitializer = new DropNetInitializer();
+                    oInitializer.CompanyID = oDropboxThumbnailRequest.DropNetInitializer.CompanyID;
+                    oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
+                    oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
+                    oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
+                    oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.JobSitePhoto;
+                    oInitializer.Scheme = "dropthumb://";
 
-                // Null or empty IDs are skipped. Cancellation only skips remaining IDs; the step
-                // still returns Success, so the callback still receives whatever was gathered.
-                foreach (var sJobID in oDropboxThumbnailRequest.JobIds) {
-                    if (sJobID != null
-                        && sJobID.Length > 0) {
-                        if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
-                            Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] sJobID=" + sJobID);
-                            oInitializer.JobID = sJobID;
-                            var oLoader = new DropNetLoader(oInitializer);
-                            var oURLs = await oLoader.GetThumbnailSchemaURLs();
+                    // Null or empty IDs are skipped. Cancellation only skips remaining IDs; the step
+                    // still returns Success, so the callback still receives whatever was gathered.
+                    foreach (var sJobID in oDropboxThumbnailRequest.JobIds) {
+                        if (sJobID != null
+                            && sJobID.Length > 0) {
+                            if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
+                                Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] sJobID=" + sJobID);
+                                oInitializer.JobID = sJobID;
+                                var oLoader = new DropNetLoader(oInitializer);
+                                var oURLs = await oLoader.GetThumbnailSchemaURLs();
 
-                            if (oURLs != null) {
-                                Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] sURLs.Count=" +
-                                             oURLs.Count);
+                                if (oURLs != null) {
+                                    Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] sURLs.Count=" +
+                                                 oURLs.Count);
 
-                                foreach (var sURL in oURLs) {
-                                    // Each returned link is parsed by ThumbnailUrl, so a link
-                                    // without exactly one "://" becomes an Unknown entry with an
-                                    // empty path.
-                                    Add(new ThumbnailUrl(sURL));
+                                    foreach (var sURL in oURLs) {
+                                        // Each returned link is parsed by ThumbnailUrl, so a link
+                                        // without exactly one "://" becomes an Unknown entry with an
+                                        // empty path.
+                                        Add(new ThumbnailUrl(sURL));
+                                    }
                                 }
                             }
                         }
                     }
+                } else {
+                    Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] No Violations");
                 }
-            } else {
-                Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] No Violations");
-            }
 
-            // A null request or null ID list also counts as Success, so this step never routes to
-            // Failed.
-            eResult = SMTrigger.Success;
+                // A null request or null ID list also counts as Success; only an exception routes
+                // to Failed.
+                eResult = SMTrigger.Success;
+            } catch (Exception e) {
+                Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] EXCEPTION E=" + e);
+            }
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleJobPhotos] eResult=" + eResult);
             return eResult;
         }
 
         /// <summary>
-        /// Finds files in the upload folder whose names contain "_J" followed by the job ID; for ID
-        /// "42" the pattern is "*_J42*", which also matches "_J420".
+        /// Finds files in the upload folder whose names contain "_J" followed by the job ID and the
+        /// "_" that ends it; for ID "42" the pattern is "*_J42_*", which does not match "_J420".
         /// </summary>
         protected async Task<SMTrigger> HandleLocalJobPhotos(DropboxThumbnailRequest oDropboxThumbnailRequest) {
             var eResult = SMTrigger.Failure;
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] Now=" + DateTime.Now.ToString("O"));
 
-            var oManager = new FSManager();
-            var sLocalFolderPath = TinyIoCContainer.Current.Resolve<ILocalFileSystem>().UploadFolderName;
+            try {
+                var oManager = new FSManager();
+                var sLocalFolderPath = TinyIoCContainer.Current.Resolve<ILocalFileSystem>().UploadFolderName;
 
-            if (oDropboxThumbnailRequest != null
-                && oDropboxThumbnailRequest.JobIds != null) {
-                foreach (var sJobID in oDropboxThumbnailRequest.JobIds) {
-                    if (sJobID != null
-                        && sJobID.Length > 0) {
-                        if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
-                            Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] sJobID=" + sJobID);
-                            var sSearchPattern = "*_J" + sJobID + "*";
-                            var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
-                            if (oPhotoFiles != null) {
-                                foreach (var oFile in oPhotoFiles) {
-                                    Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                if (oDropboxThumbnailRequest != null
+                    && oDropboxThumbnailRequest.JobIds != null) {
+                    foreach (var sJobID in oDropboxThumbnailRequest.JobIds) {
+                        if (sJobID != null
+                            && sJobID.Length > 0) {
+                            if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
+                                Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] sJobID=" + sJobID);
+                                var sSearchPattern = "*_J" + sJobID + "_*";
+                                var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
+                                if (oPhotoFiles != null) {
+                                    foreach (var oFile in oPhotoFiles) {
+                                        Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                    }
                                 }
                             }
                         }
                     }
                 }
-            }
 
-            eResult = SMTrigger.Success;
+                eResult = SMTrigger.Success;
+            } catch (Exception e) {
+                Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] EXCEPTION E=" + e);
+            }
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] eResult=" + eResult);
             return eResult;
         }
 
         /// <summary>
-        /// Same pattern as the job step but with the violation file type; it also assumes
-        /// DropNetInitializer is present whenever ViolationIds is.
+        /// Same pattern as the job step but with the violation file type; ViolationIds without a
+        /// DropNetInitializer also routes to Failed.
         /// </summary>
         protected async Task<SMTrigger> HandleViolationPhotos(DropboxThumbnailRequest oDropboxThumbnailRequest) {
             var eResult = SMTrigger.Failure;
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] Now=" + DateTime.Now.ToString("O"));
 
-            if (oDropboxThumbnailRequest != null
-                && oDropboxThumbnailRequest.ViolationIds != null) {
-                var oInitializer = new DropNetInitializer();
-                oInitializer.CompanyID = oDropboxThumbnailRequest.DropNetInitializer.CompanyID;
-                oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
-                oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
-                oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
-                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.ViolationPhoto;
-                oInitializer.Scheme = "dropthumb://";
+            try {
+                if (oDropboxThumbnailRequest != null
+                    && oDropboxThumbnailRequest.ViolationIds != null) {
+                    var oInitializer = new DropNetInitializer();
+                    oInitializer.CompanyID = oDropboxThumbnailRequest.DropNetInitializer.CompanyID;
+                    oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
+                    oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
+                    oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
+                    oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.ViolationPhoto;
+                    oInitializer.Scheme = "dropthumb://";
 
-                foreach (var sViolationID in oDropboxThumbnailRequest.ViolationIds) {
-                    if (sViolationID != null
-                        && sViolationID.Length > 0) {
-                        if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
-                            Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] sViolationID=" +
-                                         sViolationID);
-                            oInitializer.ViolationID = sViolationID;
-                            var oLoader = new DropNetLoader(oInitializer);
-                            var oURLs = await oLoader.GetThumbnailSchemaURLs();
+                    foreach (var sViolationID in oDropboxThumbnailRequest.ViolationIds) {
+                        if (sViolationID != null
+                            && sViolationID.Length > 0) {
+                            if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
+                                Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] sViolationID=" +
+                                             sViolationID);
+                                oInitializer.ViolationID = sViolationID;
+                                var oLoader = new DropNetLoader(oInitializer);
+                                var oURLs = await oLoader.GetThumbnailSchemaURLs();
 
-                            if (oURLs != null) {
-                                Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] sURLs.Count=" +
-                                             oURLs.Count);
+                                if (oURLs != null) {
+                                    Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] sURLs.Count=" +
+                                                 oURLs.Count);
 
-                                foreach (var sURL in oURLs) {
-                                    Add(new ThumbnailUrl(sURL));
+                                    foreach (var sURL in oURLs) {
+                                        Add(new ThumbnailUrl(sURL));
+                                    }
                                 }
                             }
                         }
                     }
+                } else {
+                    Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] No Violations");
                 }
-            } else {
-                Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] No Violations");
-            }
 
-            eResult = SMTrigger.Success;
+                eResult = SMTrigger.Success;
+            } catch (Exception e) {
+                Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] EXCEPTION E=" + e);
+            }
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleViolationPhotos] eResult=" + eResult);
             return eResult;
         }
 
         /// <summary>
-        /// Matches "_V" plus the violation ID, then "_T" plus each temporary ID, in the same
-        /// folder. Both lists are optional and checked independently.
+        /// Matches "_V" plus the violation ID, then "_T" plus each temporary ID, each followed by
+        /// "_", in the same folder. Both lists are optional and checked independently.
         /// </summary>
         protected async Task<SMTrigger> HandleLocalViolationPhotos(
             DropboxThumbnailRequest oDropboxThumbnailRequest) {
@@ -305,52 +317,56 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails {
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] Now=" + DateTime.Now.ToString("O"));
 
-            var oManager = new FSManager();
-            var sLocalFolderPath = TinyIoCContainer.Current.Resolve<ILocalFileSystem>().UploadFolderName;
+            try {
+                var oManager = new FSManager();
+                var sLocalFolderPath = TinyIoCContainer.Current.Resolve<ILocalFileSystem>().UploadFolderName;
 
-            if (oDropboxThumbnailRequest != null
-                && oDropboxThumbnailRequest.ViolationIds != null) {
-                foreach (var sViolationID in oDropboxThumbnailRequest.ViolationIds) {
-                    if (sViolationID != null
-                        && sViolationID.Length > 0) {
-                        if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
-                            Logger.Trace(
-                                "[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sViolationID=" +
-                                sViolationID);
-                            var sSearchPattern = "*_V" + sViolationID + "*";
-                            var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
-                            if (oPhotoFiles != null) {
-                                foreach (var oFile in oPhotoFiles) {
-                                    Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                if (oDropboxThumbnailRequest != null
+                    && oDropboxThumbnailRequest.ViolationIds != null) {
+                    foreach (var sViolationID in oDropboxThumbnailRequest.ViolationIds) {
+                        if (sViolationID != null
+                            && sViolationID.Length > 0) {
+                            if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
+                                Logger.Trace(
+                                    "[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sViolationID=" +
+                                    sViolationID);
+                                var sSearchPattern = "*_V" + sViolationID + "_*";
+                                var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
+                                if (oPhotoFiles != null) {
+                                    foreach (var oFile in oPhotoFiles) {
+                                        Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                    }
                                 }
                             }
                         }
                     }
                 }
-            }
 
-            if (oDropboxThumbnailRequest != null
-                && oDropboxThumbnailRequest.TemporaryIds != null) {
-                foreach (var sTemporaryID in oDropboxThumbnailRequest.TemporaryIds) {
-                    if (sTemporaryID != null
-                        && sTemporaryID.Length > 0) {
-                        if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
-                            Logger.Trace(
-                                "[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sTemporaryID=" +
-                                sTemporaryID);
-                            var sSearchPattern = "*_T" + sTemporaryID + "*";
-                            var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
-                            if (oPhotoFiles != null) {
-                                foreach (var oFile in oPhotoFiles) {
-                                    Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                if (oDropboxThumbnailRequest != null
+                    && oDropboxThumbnailRequest.TemporaryIds != null) {
+                    foreach (var sTemporaryID in oDropboxThumbnailRequest.TemporaryIds) {
+                        if (sTemporaryID != null
+                            && sTemporaryID.Length > 0) {
+                            if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested) {
+                                Logger.Trace(
+                                    "[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sTemporaryID=" +
+                                    sTemporaryID);
+                                var sSearchPattern = "*_T" + sTemporaryID + "_*";
+                                var oPhotoFiles = oManager.GetFolderFileList(sLocalFolderPath, sSearchPattern);
+                                if (oPhotoFiles != null) {
+                                    foreach (var oFile in oPhotoFiles) {
+                                        Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                    }
                                 }
                             }
                         }
                     }
                 }
-            }
 
-            eResult = SMTrigger.Success;
+                eResult = SMTrigger.Success;
+            } catch (Exception e) {
+                Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] EXCEPTION E=" + e);
+            }
 
             Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] eResult=" + eResult);
             return eResult;

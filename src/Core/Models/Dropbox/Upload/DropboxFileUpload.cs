@@ -77,9 +77,14 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
 
                     // The machine runs on a pool thread so the wait below can start right away.
                     // The handler chain then fires each following trigger from its own OnEntry.
+                    // A machine still running from an earlier call that timed out is not started
+                    // again; its Complete ends this wait with its result.
                     ThreadPool.QueueUserWorkItem(o =>
                     {
-                        m_oStateMachine.Fire(UploadTrigger.Start);
+                        if (m_oStateMachine.CanFire(UploadTrigger.Start))
+                        {
+                            m_oStateMachine.Fire(UploadTrigger.Start);
+                        }
                     });
 
                     // Wait 3mmin For State Machine

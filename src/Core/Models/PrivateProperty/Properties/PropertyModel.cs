@@ -116,9 +116,8 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Properties
 						List<ISummaryCount> oSummaries = new List<ISummaryCount>();
 						DateTime oSummaryCountTimestamp = DateTime.Now;
 						// Reads the lot list through the execute result instead of the response
-						// payload. If the list is null the foreach throws, and the outer catch
-						// only logs it.
-						foreach (LotWithWaitingCountDataObject oLotWithWaitingCount in oExecuteResult?.Result?.LotsWithWaitingCounts)
+						// payload; an answer without a list counts as an empty one.
+						foreach (LotWithWaitingCountDataObject oLotWithWaitingCount in oExecuteResult?.Result?.LotsWithWaitingCounts ?? new List<LotWithWaitingCountDataObject>())
 						{
 							oSummaries.Add(new SimpleSummaryCount() { 
 								CompanyLotId = oLotWithWaitingCount.companyLotID,

@@ -1632,10 +1632,10 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                     {
                         Logger.Trace("[ViolationModel:OutboxViolationTowJobStatusUpdate] ViolationID=" + oOutboxContext.ViolationID);
                         // The local row is refreshed with the host's status, found by the
-                        // ViolationID stored in the outbox context. A missing local row is
-                        // skipped, and the message still counts as sent.
+                        // ViolationID stored in the outbox context. A missing local row or an
+                        // answer without a status is skipped, and the message still counts as sent.
                         Violation oViolation = await oViolationDataModel.QueryViolationByViolationID(oOutboxContext.ViolationID);
-                        if(oViolation != null)
+                        if(oViolation != null && oExecuteResultStatus.Result?.Status != null)
                         {
                             Logger.Trace("[ViolationModel:OutboxViolationTowJobStatusUpdate] oViolation=" + oViolation);
                             Int64 lStatusID = oExecuteResultStatus.Result.Status.StatusID;
