@@ -1,4 +1,5 @@
 // Stand-in for Java.IO.File (Mono.Android): a path on this machine's file system.
+using System;
 using System.IO;
 
 namespace Java.IO
@@ -49,7 +50,7 @@ namespace Java.IO
             {
                 Directory.CreateDirectory(m_sPath);
             }
-            catch (IOException)
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
                 return false;
             }
