@@ -1,4 +1,4 @@
-// The first commit imports this namespace (RangerViolationTypeListManager) but names no type from it;
+// This namespace is imported (by RangerViolationTypeListManager) but no type of it is named;
 // this declaration is all those usings need.
 namespace QuameFen.Shared.Droid.Integration.Binaries
 {

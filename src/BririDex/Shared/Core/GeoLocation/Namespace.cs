@@ -1,4 +1,4 @@
-// The first commit imports this namespace (HoldModel, HistoryModel, ConditionModel, ConditionSummaryModel, DescriptionModel) but names no type from it;
+// This namespace is imported (by HoldModel, HistoryModel, ConditionModel, ConditionSummaryModel, DescriptionModel) but no type of it is named;
 // this declaration is all those usings need.
 namespace BririDex.Shared.Core.GeoLocation
 {

@@ -1,4 +1,4 @@
-// The first commit imports this namespace (PatrolGeofence) but names no type from it;
+// This namespace is imported (by PatrolGeofence) but no type of it is named;
 // this declaration is all those usings need.
 namespace QuameFen.Shared.Core.Database.PrivateProperty.Wrappers
 {

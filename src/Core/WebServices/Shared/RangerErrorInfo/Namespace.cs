@@ -1,4 +1,4 @@
-// The first commit imports this namespace (SearchModel, AddNoteModel, NoteModel, LocationModel) but names no type from it;
+// This namespace is imported (by SearchModel, AddNoteModel, NoteModel, LocationModel) but no type of it is named;
 // this declaration is all those usings need.
 namespace QuameFen.Shared.Core.WebServices.Shared.RangerErrorInfo
 {

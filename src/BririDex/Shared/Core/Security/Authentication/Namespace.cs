@@ -1,0 +1,5 @@
+// This namespace is imported (by FileSystemManager) but no type of it is named;
+// this declaration is all those usings need.
+namespace BririDex.Shared.Core.Security.Authentication
+{
+}
