@@ -119,7 +119,7 @@ namespace BririDex.Shared.Core.Threading
 
         private DateTime? NextTimeout()
         {
-            return DelayInterval > 0 ? DateTime.UtcNow.AddMilliseconds(DelayInterval) : (DateTime?)null;
+            return DelayInterval > 0 ? DateTime.UtcNow.AddMilliseconds(DelayInterval) : null;
         }
 
         private async Task Perform(T oParameter, bool bQueueEmpty)

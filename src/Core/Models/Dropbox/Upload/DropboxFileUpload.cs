@@ -94,7 +94,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
                         // end the wait early, so the catch swallows the resulting cancellation
                         // exception. If the machine never reaches Complete, the full three minutes
                         // pass and the result stays false.
-                        await Task.Delay((int)3 * 60 * 1000, m_oCancellationTokenSource.Token);
+                        await Task.Delay(3 * 60 * 1000, m_oCancellationTokenSource.Token);
                     }
                     catch (Exception)
                     {
