@@ -170,7 +170,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails {
                     oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
                     oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
                     oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.JobSitePhoto;
-                    oInitializer.Scheme = "dropthumb://";
+                    oInitializer.Scheme = ThumbnailUrl.SCHEME_DROPBOX + ThumbnailUrl.URI_DELIMITER;
 
                     // Null or empty IDs are skipped. Cancellation only skips remaining IDs; the step
                     // still returns Success, so the callback still receives whatever was gathered.
@@ -271,7 +271,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails {
                     oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
                     oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
                     oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.ViolationPhoto;
-                    oInitializer.Scheme = "dropthumb://";
+                    oInitializer.Scheme = ThumbnailUrl.SCHEME_DROPBOX + ThumbnailUrl.URI_DELIMITER;
 
                     foreach (var sViolationID in oDropboxThumbnailRequest.ViolationIds) {
                         if (sViolationID != null
