@@ -172,10 +172,10 @@ namespace QuameFen.Shared.Droid.FileSystem
                         sFileName = UploadFolderName + File.Separator + sFileName;
 
                         // Create the new file
-                        using (FileStream fs0 = new FileStream(sFileName, FileMode.CreateNew))
+                        using (FileStream oFileStream = new FileStream(sFileName, FileMode.CreateNew))
                         {
                             // Compress and Persist
-                            oBitmap.Compress(Bitmap.CompressFormat.Png, 100, fs0);
+                            oBitmap.Compress(Bitmap.CompressFormat.Png, 100, oFileStream);
                         }
                         bSuccess = true;
                     }

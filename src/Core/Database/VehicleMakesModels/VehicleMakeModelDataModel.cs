@@ -48,7 +48,7 @@ namespace QuameFen.Shared.Core.Database.VehicleMakesModels
 				try {
 					// Trimming makes stored values consistent for the DISTINCT and equality
 					// queries; a null Make or Model throws and fails the whole batch.
-					Func<MakeAndModelDataObject,VehicleMakeModel> t1_to_t2 = oMakeAndModelDataObject => {
+					Func<MakeAndModelDataObject,VehicleMakeModel> fnToVehicleMakeModel = oMakeAndModelDataObject => {
 						var oRecord = new VehicleMakeModel () {
 							Make = oMakeAndModelDataObject.Make.Trim (),
 							Model = oMakeAndModelDataObject.Model.Trim ()
@@ -57,7 +57,7 @@ namespace QuameFen.Shared.Core.Database.VehicleMakesModels
 					};
 					// A thrown exception leaves iInserted at 0, so a non-empty list reports
 					// failure.
-					iInserted = await BulkInsert (oMakesModels, t1_to_t2);
+					iInserted = await BulkInsert (oMakesModels, fnToVehicleMakeModel);
 				} catch (Exception e) {
 					Logger.Trace ("[VehicleMakeModelDataModel:Populate] EXCEPTION E=" + e.ToString ());
 				}

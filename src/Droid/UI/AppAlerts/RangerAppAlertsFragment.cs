@@ -169,8 +169,8 @@ namespace QuameFen.Shared.Droid.UI.AppAlerts
 			// The half-second pause gives the indicator time to appear before the load begins.
 			await Task.Delay(500);
 
-			AppAlertModel oPatrolModel = new AppAlertModel();
-			AppAlertList = await oPatrolModel.GetAppAlerts();
+			AppAlertModel oAppAlertModel = new AppAlertModel();
+			AppAlertList = await oAppAlertModel.GetAppAlerts();
 
 			// A new adapter is set on each refresh instead of updating the old one in place.
 			ListView oListView = View.FindViewById<ListView>(Resource.Id.appalerts_list_fragment_list);

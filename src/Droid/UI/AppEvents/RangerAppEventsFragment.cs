@@ -194,8 +194,8 @@ namespace QuameFen.Shared.Droid.UI.AppEvents
 			// The pause lets the indicator show before the load begins.
 			await Task.Delay(500);
 
-			AppEventModel oPatrolModel = new AppEventModel();
-			AppEventList = await oPatrolModel.GetAppEvents(AppEventPriorityType.Verbose);
+			AppEventModel oAppEventModel = new AppEventModel();
+			AppEventList = await oAppEventModel.GetAppEvents(AppEventPriorityType.Verbose);
 
 			ListView oListView = View.FindViewById<ListView>(Resource.Id.appevents_list_fragment_list);
 			if(oListView != null)

@@ -29,9 +29,9 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
 
             // Both tables are created together, so the data model cannot end up with only one of
             // them.
-            CreateTablesResult oResult4 = await oConn.CreateTablesAsync<Violation, ViolationType>();
+            CreateTablesResult oResult = await oConn.CreateTablesAsync<Violation, ViolationType>();
 
-            return oResult4;
+            return oResult;
 
         }
 

@@ -138,8 +138,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
 
                     BririDex.Shared.Core.Diagnostics.Logger.Trace("[DropboxUploadManager:UploadAll] FileName = " + oFile.FullName);
                     BririDex.Shared.Core.Diagnostics.Logger.Trace("[DropboxUploadManager:UploadAll] Run Machine...");
-                    var oStateMachine = new DropboxFileUpload(oFile.FullName, oDropboxModel);                                      
-                    var bUploaded = await oStateMachine.Upload();
+                    var oFileUpload = new DropboxFileUpload(oFile.FullName, oDropboxModel);                                      
+                    var bUploaded = await oFileUpload.Upload();
                     BririDex.Shared.Core.Diagnostics.Logger.Trace("[DropboxUploadManager:UploadAll] ...Machine Complete");
 
                     BririDex.Shared.Core.Diagnostics.Logger.Trace("[DropboxUploadManager:UploadAll] bUploaded=" + bUploaded.ToString());
