@@ -263,7 +263,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                         oRequestPayload.statusTime = oOfflineViolation.CreatedDate;
 
                         ViolationOutboxContext oOutboxContext = new ViolationOutboxContext();
-                        oOutboxContext.ViolationID = 0;
+                        oOutboxContext.ViolationID = Violation.INVALID_VIOLATION_ID;
                         OutboxBackgroundModel oOutboxModel = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
                         if (oOutboxModel != null)
                         {
@@ -566,7 +566,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
             oViolation.Status = "NEW";
             oViolation.StatusTime = dNow;
 
-            oViolation.ViolationID = 0;
+            oViolation.ViolationID = Violation.INVALID_VIOLATION_ID;
             oViolation.OfflineID = GenerateOfflineID();
             oViolation.HistoricalOfflineID = "";
             oViolation.VehicleYear = sVehicleYear;
@@ -602,7 +602,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
 
             if (oViolation != null)
             {
-                if (oViolation.ViolationID != 0)
+                if (oViolation.ViolationID != Violation.INVALID_VIOLATION_ID)
                 {
                     DropboxBackgroundModel oDropboxModel = TinyIoCContainer.Current.Resolve<DropboxBackgroundModel>();
                     if (oDropboxModel != null)
@@ -930,7 +930,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
             // so the lookup falls back to the offline ID.
             Violation oViolation = null;
             Int64 lViolationID = await GetConfigurationValue<Int64>("PPViolationID");
-            if (lViolationID != 0)
+            if (lViolationID != Violation.INVALID_VIOLATION_ID)
             {
                 Logger.Trace("[ViolationModel:GetViolation] ViolationID=" + lViolationID);
                 oViolation = await GetViolation(lViolationID);

@@ -34,7 +34,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.Common
 		protected const String MASTER_BLANK_SELECTION = " <Violation Type> ";
 
 		/// <summary>
-		/// The placeholder row uses ID 0, the same value as INVALID_ID.
+		/// The ID of the placeholder row.
 		/// </summary>
 		public const int INVALID_ID = 0;
 
@@ -83,7 +83,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.Common
 				if(m_bIncludeBlank)
 				{
 					// The placeholder goes in at index 0, which moves every real type down by one.
-					Data.Insert(0, new ViolationType { Description = MASTER_BLANK_SELECTION, ViolationTypeID = 0 });
+					Data.Insert(0, new ViolationType { Description = MASTER_BLANK_SELECTION, ViolationTypeID = INVALID_ID });
 				}
 
 				Logger.Trace("[RangerViolationTypeListManager:Populate] m_oMasterDataList.Count=" + Data.Count);
