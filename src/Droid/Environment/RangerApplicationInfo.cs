@@ -3,6 +3,7 @@ using Android.Content;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.Environment;
+using Shared.Droid;
 
 using System;
 
@@ -19,9 +20,9 @@ namespace QuameFen.Shared.Droid.Environment
         /// </summary>
         public RangerApplicationInfo(Context oContext) : base(oContext)
         {
-            AppShortName = oContext.GetString(global::Shared.Droid.Resource.String.ranger_general_app_shortname);
-            CompanyName = oContext.GetString(global::Shared.Droid.Resource.String.ranger_general_company_name);
-            CompanyShortName = oContext.GetString(global::Shared.Droid.Resource.String.ranger_general_company_shortname);
+            AppShortName = oContext.GetString(Resource.String.ranger_general_app_shortname);
+            CompanyName = oContext.GetString(Resource.String.ranger_general_company_name);
+            CompanyShortName = oContext.GetString(Resource.String.ranger_general_company_shortname);
 
             HostSystem = "TEST";
         }

@@ -5,6 +5,7 @@ using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.App;
 using BririDex.Shared.Droid.UI;
 using QuameFen.Shared.Core.Models.Session;
+using Shared.Droid;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,7 +18,7 @@ namespace QuameFen.Shared.Droid.UI.Splash
     /// </summary>
     public class RangerSplashActivity : BaseFragmentActivity
     {
-        public override void UfInitializeScreen(Android.OS.Bundle oBundle)
+        public override void UfInitializeScreen(Bundle oBundle)
         {
             Logger.Trace("[RangerSplashActivity:UfInitializeScreen]");
 
@@ -32,7 +33,7 @@ namespace QuameFen.Shared.Droid.UI.Splash
                 ((BaseApplication)Application).IsRootActivityInitialized = true;
             }
             // Create your application here
-            SetContentView(global::Shared.Droid.Resource.Layout.ranger_splash_activity);
+            SetContentView(Resource.Layout.ranger_splash_activity);
         }
 
         public async override Task UfPopulateScreen()
@@ -47,11 +48,11 @@ namespace QuameFen.Shared.Droid.UI.Splash
             string sVersionName = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
 
             // Find the version text view control and set it to the version number
-            Android.Widget.TextView oVersionTextView = FindViewById<Android.Widget.TextView>(global::Shared.Droid.Resource.Id.splash_version_text);
+            Android.Widget.TextView oVersionTextView = FindViewById<Android.Widget.TextView>(Resource.Id.splash_version_text);
             // A layout without the version text view still works; the label is skipped.
             if (oVersionTextView != null)
             {
-                oVersionTextView.Text = GetString(global::Shared.Droid.Resource.String.ranger_general_version_prefix) + sVersionName + " " + sModifier;
+                oVersionTextView.Text = GetString(Resource.String.ranger_general_version_prefix) + sVersionName + " " + sModifier;
             }
 
             // Spin up a Thread to the check the login

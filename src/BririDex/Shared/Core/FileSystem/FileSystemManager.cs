@@ -30,7 +30,7 @@ namespace BririDex.Shared.Core.FileSystem
             string sRootFolderPath = null;
 
             // http://stackoverflow.com/questions/10871108/android-how-to-create-a-folder-in-sdcard
-            sRootFolderPath = global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+            sRootFolderPath = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
 
             Logger.Trace("[FileSystemManager:GetRootFolder] sRootFolderPath=" + sRootFolderPath);
             return sRootFolderPath;
@@ -43,7 +43,7 @@ namespace BririDex.Shared.Core.FileSystem
         public String GetApplicationDataFolderPath()
         {
             String sApplicationDataPath = null;
-            sApplicationDataPath = global::Android.App.Application.Context.GetExternalFilesDir(null).AbsolutePath;
+            sApplicationDataPath = Android.App.Application.Context.GetExternalFilesDir(null).AbsolutePath;
 
             Logger.Trace("[FileSystemManager:GetApplicationDataFolderPath] sApplicationDataPath=" + sApplicationDataPath);
             return sApplicationDataPath;

@@ -21,7 +21,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
             Logger.Trace("[ViolationDataModel:ViolationDataModel]");
         }
 
-        protected override async Task<CreateTablesResult> CreateTables(global::SQLite.SQLiteAsyncConnection oConn)
+        protected override async Task<CreateTablesResult> CreateTables(SQLiteAsyncConnection oConn)
         {
             
             Logger.Trace("[ViolationDataModel:CreateTables]");
@@ -35,7 +35,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
 
         }
 
-        protected override async Task<int> DropTables(global::SQLite.SQLiteAsyncConnection oConn)
+        protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)
         {
             
             Logger.Trace("[ViolationDataModel:DropTables]");
