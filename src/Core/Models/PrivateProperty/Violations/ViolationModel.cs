@@ -1545,7 +1545,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                 if (bWebServiceSuccess && !bSuccess)
                 {
                     AppEventModel oAppEventModel = new AppEventModel();
-                    await oAppEventModel.Add("Violation Update", "bSuccess=" + bSuccess + ", bWebServiceSuccess=" + bWebServiceSuccess + "\nViolationID=" + lViolationID + "\nMarkers=" + String.Join(",", (from x in oMarkerList select x).ToArray()),
+                    await oAppEventModel.Add("Violation Update", "bSuccess=" + bSuccess + ", bWebServiceSuccess=" + bWebServiceSuccess + "\nViolationID=" + lViolationID + "\nMarkers=" + String.Join(",", oMarkerList),
                                             AppEventCategoryType.General, AppEventPriorityType.Informative);
                 }
             }
